@@ -352,6 +352,11 @@ public class Character : BaseCharacter
         {
             agent.enabled = true;
         }
+        if (_goldCollector)
+        {
+            (IsEnemy() ? GameModel.EnemyGoldCollectors : GameModel.PlayerGoldCollectors).Add(transform);
+            StartActionRunToResources();
+        }
     }
     void SetStartPos()
     {

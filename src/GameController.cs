@@ -289,7 +289,7 @@ public class GameController : MonoBehaviour
         for (int i = GameModel.PlayerTroops.Count - 1; i >= 0; i--)
         {
             GameObject a = GameModel.PlayerTroops[i].gameObject;
-            GameModel.PlayerTroops.Remove(a.transform);
+            GameModel.RegisterPlayerTroopDeath(a.transform);
             Destroy(a);
         }
 
@@ -330,6 +330,8 @@ public class GameController : MonoBehaviour
                     levelIndex = 25;
                 }
             }
+
+            SetEnemyColors();
 
             GameObject g = GameFactory.CreateGameObject("EnemyArmies/EnemyArmyLevel" + levelIndex,
             Vector3.zero);
@@ -378,6 +380,7 @@ public class GameController : MonoBehaviour
         if (a != null)
         {
             a.transform.parent = null;
+            DontDestroyOnLoad(a);
         }
         UnityEngine.SceneManagement.SceneManager.LoadScene("Game");
     }
@@ -485,6 +488,7 @@ public class GameController : MonoBehaviour
         GameModel.FPSMode = false;
         GameUI.Instance.SetBattleUI();
         _sniperMode.SetActive(false);
+        _rocketMode.SetActive(false);
         GameUI.Instance.HideHealingBuffMode();
 
         GameUI.Instance.ActivatePremiumButtons();

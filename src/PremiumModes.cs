@@ -1,0 +1,8 @@
+public enum PremiumModes
+{
+    SniperMode,
+    RPGMode,
+    HealingMode,
+    GrenadeMode,
+    RemoveAds
+}

@@ -1,0 +1,5 @@
+public enum TacticTypes
+{
+    Attack,
+    Defend
+}

@@ -1,0 +1,15 @@
+// Stand-in for the PlayerPrefsX helper script: bools kept in UnityEngine.PlayerPrefs as int 1/0.
+using UnityEngine;
+
+public static class PlayerPrefsX
+{
+    public static bool GetBool(string key, bool defaultValue)
+    {
+        return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) == 1;
+    }
+
+    public static void SetBool(string key, bool value)
+    {
+        PlayerPrefs.SetInt(key, value ? 1 : 0);
+    }
+}

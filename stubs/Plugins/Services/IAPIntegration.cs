@@ -1,0 +1,61 @@
+// Stand-in for the in-app purchase (billing) service. The store is never reachable: purchase
+// requests are logged and stay unpaid, no mode is ever unlocked and PurchaseEvent is never raised.
+using System;
+using UnityEngine;
+
+public class IAPIntegration
+{
+    private static IAPIntegration _instance;
+
+    public static IAPIntegration Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new IAPIntegration();
+            }
+            return _instance;
+        }
+    }
+
+    /// <summary>
+    /// Raised after a purchase completes, which never happens here.
+    /// </summary>
+    public static event Action PurchaseEvent;
+
+    public bool IsInitialized()
+    {
+        return false;
+    }
+
+    public string GetPriceText(PremiumModes mode)
+    {
+        return "Not available";
+    }
+
+    public void BuySniper()
+    {
+        RequestPurchase(PremiumModes.SniperMode);
+    }
+
+    public void BuyHealing()
+    {
+        RequestPurchase(PremiumModes.HealingMode);
+    }
+
+    public void BuyRockets()
+    {
+        RequestPurchase(PremiumModes.RPGMode);
+    }
+
+    public void BuyGrenades()
+    {
+        RequestPurchase(PremiumModes.GrenadeMode);
+    }
+
+    private void RequestPurchase(PremiumModes mode)
+    {
+        Debug.Log("[IAP] Purchase " + mode + " requested: store not available, not purchased");
+    }
+}
