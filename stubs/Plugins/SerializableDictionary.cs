@@ -3,13 +3,10 @@
 // with New<T>() and read through .dictionary.
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 [Serializable]
 public class SerializableDictionary<TKey, TValue>
 {
-    // Serialized so that a copied component (Instantiate) keeps the values.
-    [SerializeField]
     private Dictionary<TKey, TValue> _dictionary = new Dictionary<TKey, TValue>();
 
     public Dictionary<TKey, TValue> dictionary
