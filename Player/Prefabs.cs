@@ -200,6 +200,15 @@ namespace Player
             Set(character, "_attackSoundsGroupA", 0);
             Set(character, "_needsReload", ranged);
             character.AmmoMaxCount = character.AmmoCurrent = ranged ? 5 : 1;
+            if (type == UnitTypes.GoldMiner || type == UnitTypes.GoldMinerAlien)
+            {
+                // A miner carries a bucket whose fill grows with the gold it holds.
+                ResourceBucketVisuals bucket = Obj("Bucket", go.transform, new Vector3(0, 2, -0.5f)).AddComponent<ResourceBucketVisuals>();
+                Set(bucket, "_fill", Obj("Fill", bucket.transform).transform);
+                Set(bucket, "_scaleFull", Vector3.one);
+                Set(character, "_resourceBucket", bucket);
+                Set(character, "_goldCollector", true);
+            }
             if (ranged)
             {
                 archer archer = go.AddComponent<archer>();

@@ -44,9 +44,9 @@ public class CrouchCover : MonoBehaviour
         // At equal x neither branch runs, so CoverPointsL[0] is returned without being claimed.
         if (CoverPointsAvailable())
         {
-            // A supplicant at greater x than the cover gets L points, which are those at or below
-            // the cover's x when assigned at start.
-            if (transform.position.x < supplicant.transform.position.x)
+            // A supplicant at lower x than the cover gets L points, which are those at or below
+            // the cover's x when assigned at start: the supplicant's own side.
+            if (transform.position.x > supplicant.transform.position.x)
             {
                 selectedPoint = CoverPointsL[0];
                 for (int i = 0; i < CoverPointsL.Length; i++)
@@ -60,7 +60,7 @@ public class CrouchCover : MonoBehaviour
                     }
                 }
             }
-            else if (transform.position.x > supplicant.transform.position.x)
+            else if (transform.position.x < supplicant.transform.position.x)
             {
                 selectedPoint = CoverPointsR[0];
                 for (int i = 0; i < CoverPointsR.Length; i++)

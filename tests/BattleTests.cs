@@ -1,0 +1,214 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests : GameTest
+{
+    static GameObject Panel(string name) => Player.GameScene.Panels.Single(p => p.name == name);
+
+    static void Until(Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += 0.1f) Run("wait 0.1");
+    }
+
+    static string F(float v) => v.ToString(System.Globalization.CultureInfo.InvariantCulture);
+
+    /// <summary>Places troops on the given cells and starts the battle.</summary>
+    static void Battle(params (int x, int z)[] cells)
+    {
+        foreach (var c in cells) Run($"tap {c.x} {c.z}");
+        Run("press Battle");
+    }
+
+    [Fact]
+    public void BattleWithoutTroopsShowsNotificationAndPausesUntilOk()
+    {
+        StartGame(0);
+        Run("press Battle");
+        Assert.True(Panel("NotificationWindow").activeInHierarchy);
+        Assert.Contains("Please add more soldiers first!", Run("wait 1"));
+        Assert.Equal(0, Time.timeScale);
+        Assert.Empty(GameModel.EnemyTroops);
+        Run("press OK");
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(Panel("NotificationWindow").activeInHierarchy);
+        Assert.True(Panel("GameUI").activeSelf);
+    }
+
+    [Fact]
+    public void BattleSpawnsArmiesAndGivesAttackOrder()
+    {
+        StartGame(0);
+        Battle((-20, 0));
+        Assert.Equal(TacticTypes.Defend, GameModel.PlayerTactic);
+        Assert.True(Panel("BattleUI").activeSelf);
+        Assert.False(Panel("GameUI").activeSelf);
+        Run("wait 0.3");
+        Assert.NotEmpty(GameModel.EnemyTroops);
+        Assert.True(GameModel.AllyAllUnits.Count > GameModel.PlayerAllUnits.Count);
+        Assert.Equal(TacticTypes.Attack, GameModel.PlayerTactic);
+        Assert.Equal(TacticTypes.Attack, GameModel.OpponentTactic);
+    }
+
+    [Fact]
+    public void UnitsTargetNearestUnitOfOtherSide()
+    {
+        StartGame(0);
+        Battle((-44, -16), (0, 12));
+        Transform far = GameModel.PlayerTroops[0], near = GameModel.PlayerTroops[1];
+        Run("wait 0.8");
+        foreach (GameObject e in GameModel.EnemyAllUnits)
+            Assert.Same(near, e.GetComponent<BaseCharacter>().currentTarget);
+        Transform nearestEnemy = GameModel.EnemyAllUnits.OrderBy(e => Vector3.Distance(e.transform.position, near.position)).First().transform;
+        Assert.Same(nearestEnemy, near.GetComponent<BaseCharacter>().currentTarget);
+    }
+
+    [Fact]
+    public void VictorySavesNextLevelAndLoadsIt()
+    {
+        StartGame(0);
+        Battle((-44, -16), (-40, -16), (-36, -16), (-32, -16), (-28, -16), (-24, -16));
+        Until(() => Panel("VictoryUI").activeSelf, 20);
+        Assert.Empty(GameModel.EnemyTroops);
+        Assert.Equal(1, PlayerPrefs.GetInt("LEVEL"));
+        Assert.Contains("Victory!", Player.Program.Screen());
+        Run("wait 2.8");
+        Assert.True(Panel("VictoryUI").activeSelf);
+        Run("wait 0.4");
+        Assert.Contains("LevelText: Level 2", Player.Program.Screen());
+        Assert.True(Panel("GameUI").activeSelf);
+        Assert.Equal(444, GameModel.Gold);
+    }
+
+    [Fact]
+    public void DefeatKeepsLevelAndReloadsIt()
+    {
+        StartGame(20);
+        Battle((-20, 0));
+        Until(() => Panel("YouLostUI").activeSelf, 20);
+        Assert.Empty(GameModel.PlayerTroops);
+        Assert.NotEmpty(GameModel.EnemyTroops);
+        Assert.Equal(20, PlayerPrefs.GetInt("LEVEL"));
+        Run("wait 0.6");
+        Assert.Contains("LevelText: Level 21", Player.Program.Screen());
+        Assert.True(Panel("GameUI").activeSelf);
+        Assert.Empty(GameModel.EnemyTroops);
+    }
+
+    [Fact]
+    public void PauseResumeAndRestart()
+    {
+        StartGame(0);
+        Battle((-20, 0));
+        Run("press Pause");
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(Panel("PauseUI").activeSelf);
+        Assert.False(Panel("BattleUI").activeSelf);
+        Run("press Resume");
+        Assert.Equal(1, Time.timeScale);
+        Assert.True(Panel("BattleUI").activeSelf);
+        Assert.False(Panel("PauseUI").activeSelf);
+        Run("press Pause");
+        Run("press Restart");
+        Assert.Equal(1, Time.timeScale);
+        Assert.Empty(GameModel.PlayerTroops);
+        Assert.Equal(400, GameModel.Gold);
+        Assert.True(Panel("GameUI").activeSelf);
+        Assert.False(Panel("PauseUI").activeSelf);
+    }
+
+    [Fact]
+    public void UnboughtModeAsksBillingAndIsNotEntered()
+    {
+        StartGame(6);
+        Battle((-20, 0));
+        Assert.Contains("Sniper is not pressable (not shown)", Run("press Sniper"));
+        var log = new StringWriter();
+        TextWriter old = Console.Out;
+        Console.SetOut(log);
+        try { GameController.Instance.OnButtonPremiumMode(PremiumModes.SniperMode); }
+        finally { Console.SetOut(old); }
+        Assert.Contains("[IAP] Purchase SniperMode requested", log.ToString());
+        Assert.False(Panel("SniperUI").activeSelf);
+        Assert.False(GameObject.Find("SniperMode") != null);
+        Assert.False(GameModel.FPSMode);
+    }
+
+    [Fact]
+    public void SniperShotKillsEnemyAndEmptyMagazineNeedsReload()
+    {
+        GameModel.SetPremiumModePurchased(PremiumModes.SniperMode);
+        StartGame(0);
+        Battle((-44, -16));
+        Run("wait 0.4");
+        Run("press Sniper");
+        Assert.True(Panel("SniperUI").activeSelf);
+        Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0));
+        GameObject enemy = GameModel.EnemyAllUnits[0];
+        Character target = enemy.GetComponent<Character>();
+        enemy.transform.position = ray.GetPoint((4.5f - ray.origin.y) / ray.direction.y) - new Vector3(0, 1.5f, 0);
+        Run("press SniperShoot");
+        Assert.DoesNotContain(enemy, GameModel.EnemyAllUnits);
+        Assert.True(target.lives < 1);
+        for (int i = 0; i < 4; i++) Run("press SniperShoot");
+        Assert.Contains("SniperShoot is not pressable (not shown)", Run("press SniperShoot"));
+        Func<int> bullets = () => Enumerable.Range(0, 5).Count(i => Panel("SniperUI").transform.Find("SniperBullet" + i).gameObject.activeSelf);
+        Assert.Equal(0, bullets());
+        Run("press SniperReload");
+        Assert.Equal(5, bullets());
+        Assert.True(Player.GameScene.Buttons["SniperShoot"].gameObject.activeSelf);
+        Assert.False(Player.GameScene.Buttons["SniperReload"].gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void RocketExplodesOnImpactAndKillsEnemyNearby()
+    {
+        GameModel.SetPremiumModePurchased(PremiumModes.RPGMode);
+        StartGame(0);
+        Battle((-44, -16));
+        Run("wait 0.4");
+        Run("press Rocket");
+        Assert.True(GameObject.Find("RocketMode").activeSelf);
+        Run("press RocketShoot");
+        Transform rocket = GameObject.Find("Rocket(Clone)").transform;
+        Until(() => rocket.position.y < 8, 12);
+        Vector3 impact = rocket.position + rocket.forward * ((rocket.position.y - 3.3f) / -rocket.forward.y);
+        GameObject enemy = GameModel.EnemyAllUnits[0];
+        Character target = enemy.GetComponent<Character>();
+        Assert.Equal(20, target.lives);
+        enemy.transform.position = new Vector3(impact.x, 3, impact.z);
+        Until(() => rocket == null, 2);
+        Run("wait 0.1");
+        Assert.True(target.lives < 1);
+        Assert.DoesNotContain(enemy, GameModel.EnemyAllUnits);
+    }
+
+    [Fact]
+    public void HealingRestoresUnitsInRangeThenRecharges()
+    {
+        GameModel.SetPremiumModePurchased(PremiumModes.HealingMode);
+        StartGame(0);
+        Battle((-20, 0));
+        Run("press Healing");
+        Assert.True(Panel("HealingTutorial").activeSelf);
+        Character unit = GameModel.PlayerTroops[0].GetComponent<Character>();
+        Func<string> tapUnit = () => Run($"tap {F(unit.transform.position.x)} {F(unit.transform.position.z)}");
+        unit.Damage(5);
+        Assert.True(unit.health.activeSelf);
+        Assert.Equal(15, unit.healthbar.GetComponent<UnityEngine.UI.Slider>().value);
+        tapUnit();
+        Assert.Equal(20, unit.lives);
+        Assert.Equal(20, unit.healthbar.GetComponent<UnityEngine.UI.Slider>().value);
+        Assert.False(GameUI.Instance.HealthBarGlow.activeSelf);
+        unit.Damage(5);
+        tapUnit();
+        Assert.Equal(15, unit.lives);
+        Run("wait 3.4");
+        Assert.True(GameUI.Instance.HealthBarGlow.activeSelf);
+        Assert.True(GameUI.Instance.HealthSlider.value > 0.99f);
+        tapUnit();
+        Assert.Equal(unit.startLives, unit.lives);
+    }
+}
