@@ -332,8 +332,9 @@ public class Character : BaseCharacter
         if ((IsEnemy() || IsAlly()) && _targetResourceGatePosition == null)
         {
             // These run only for battle enemies and allies, not for units a castle trains (they
-            // wait at their gate). SetStartPos records the position at 0.3 s. At 1.6 s, a unit that has moved less than 0.02 units in the 1.3 s between, or stands
-            // above y = 8, is removed without blood or ragdoll.
+            // wait at their gate). SetStartPos records the position at 0.3 s. At 1.6 s, a unit
+            // that has moved less than 0.02 units in the 1.3 s between, or stands above y = 8, is
+            // removed without blood or ragdoll.
             Invoke("SetStartPos", 0.3f);
             Invoke("CheckStartPos", 1.6f);
         }
