@@ -38,6 +38,7 @@ public class GameQuitDialog : MonoBehaviour
             else
             {
                 EtceteraAndroid.showAlert ("Battle Simulator", "Are you sure you want to quit?", OK, CANCEL);
+                _quitDialogActive = true;
             }
         }
     }

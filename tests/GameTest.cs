@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -14,6 +15,7 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
+        CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         PlayerPrefs.FilePath = _prefs;
         PlayerPrefs.DeleteAll();
         UnityEngine.Random.InitState(7);

@@ -51,7 +51,7 @@ public class SceneControlsTests : GameTest
     }
 
     [Fact]
-    public void EscapeAsksCancelStaysOkQuits()
+    public void EscapeAsksCancelStaysOkOrSecondEscapeQuits()
     {
         StartGame();
         Assert.Contains("alert: Battle Simulator: Are you sure you want to quit? [Ok] [Cancel]", Run("key Escape"));
@@ -60,6 +60,9 @@ public class SceneControlsTests : GameTest
         Assert.DoesNotContain("QUIT", screen);
         Run("key Escape");
         Assert.Contains("QUIT", Run("answer Ok"));
+        StartGame();
+        Run("key Escape");
+        Assert.Contains("QUIT", Run("key Escape"));
     }
 
     [Fact]
