@@ -52,6 +52,18 @@ public class BattleTests : GameTest
         Assert.Equal(TacticTypes.Attack, GameModel.OpponentTactic);
     }
 
+    [Theory]
+    [InlineData(2, 0, 2)]
+    [InlineData(13, 3, 4)] // the level wraps to 3, the player's colour is skipped
+    [InlineData(9, 9, 0)]
+    public void EnemyColourFollowsLevelAndSkipsPlayerColour(int level, int playerColor, int enemyColor)
+    {
+        StartGame(level);
+        GameModel.PlayerColor = playerColor;
+        Battle((-20, 0));
+        Assert.Equal(enemyColor, GameModel.EnemyUnitColor);
+    }
+
     [Fact]
     public void UnitsTargetNearestUnitOfOtherSide()
     {
