@@ -47,12 +47,11 @@ namespace UnityEngine
                 foreach (var b in list)
                     if (b.m_started && b.m_enableSent && !b.m_destroyed) SendMessageTo(b, "Update", null, false);
                 RunInvokes();
-                RunCoroutines(false);
+                RunCoroutines();
                 Physics.Simulate(Time.deltaTime);
                 if (Input.GetMouseButtonDown(0)) MouseDown();
                 foreach (var b in s_behaviours.ToArray())
                     if (b.m_started && b.m_enableSent && !b.m_destroyed) SendMessageTo(b, "LateUpdate", null, false);
-                RunCoroutines(true);
                 ProcessDestroys();
                 if (s_pendingScene != null) { var s = s_pendingScene; s_pendingScene = null; SceneManager.DoLoad(s); }
             }
@@ -139,7 +138,7 @@ namespace UnityEngine
                         b.m_enableSent = false;
                         b.EngineMessage("OnDisable");
                     }
-                    if (b is MonoBehaviour mb && !go.activeInHierarchy) StopCoroutines(mb, c => true);
+                    if (b is MonoBehaviour mb && !go.activeInHierarchy) StopCoroutines(mb);
                     return;
                 }
                 if (!b.m_awoken) { b.m_awoken = true; b.EngineMessage("Awake"); continue; }
@@ -179,8 +178,7 @@ namespace UnityEngine
             if (m == null) return false;
             try
             {
-                var r = m.Invoke(b, m.GetParameters().Length == 1 ? new[] { arg } : null);
-                if (r is IEnumerator e && !b.m_destroyed) StartCoroutine(b, e, name);
+                m.Invoke(b, m.GetParameters().Length == 1 ? new[] { arg } : null);
             }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }
             catch (Exception ex) { Debug.LogException(ex); }
@@ -205,8 +203,6 @@ namespace UnityEngine
             }
             s_invokes.Add(new InvokeEntry { target = b, method = method, due = Time.s_time + Math.Max(0f, time), rate = rate, seq = s_invokeSeq++ });
         }
-        internal static void CancelInvoke(MonoBehaviour b, string method) => s_invokes.RemoveAll(e => e.target == (object)b && (method == null || e.method == method));
-        internal static bool IsInvoking(MonoBehaviour b, string method) => s_invokes.Exists(e => e.target == (object)b && (method == null || e.method == method));
 
         static void RunInvokes()
         {
@@ -224,7 +220,7 @@ namespace UnityEngine
         }
 
         // ---------------- coroutines ----------------
-        internal static Coroutine StartCoroutine(MonoBehaviour b, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour b, IEnumerator routine)
         {
             if (routine == null) return null;
             if (b.m_go == null || !b.m_go.activeInHierarchy || b.m_go.m_isAsset)
@@ -232,26 +228,23 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + b.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { m_owner = b, m_root = routine, m_method = method };
-            co.m_stack.Push(routine);
+            var co = new Coroutine { m_owner = b, m_routine = routine };
             s_coroutines.Add(co);
             Advance(co);
             return co;
         }
-        internal static void StopCoroutines(MonoBehaviour b, Predicate<Coroutine> which)
+        internal static void StopCoroutines(MonoBehaviour b)
         {
-            foreach (var c in s_coroutines) if (c.m_owner == (object)b && which(c)) c.m_done = true;
+            foreach (var c in s_coroutines) if (c.m_owner == (object)b) c.m_done = true;
         }
 
-        static void RunCoroutines(bool endOfFrame)
+        static void RunCoroutines()
         {
             foreach (var co in s_coroutines.ToArray())
             {
                 if (co.m_done) continue;
                 if (co.m_owner.m_destroyed || !co.m_owner.m_go.activeInHierarchy) { co.m_done = true; continue; }
-                if (co.m_endOfFrame != endOfFrame) continue;
-                if (co.m_lastFrame == Time.frameCount && !endOfFrame) continue;
-                if (co.m_waitFor != null) { if (!co.m_waitFor.m_done) continue; co.m_waitFor = null; }
+                if (co.m_lastFrame == Time.frameCount) continue;
                 if (co.m_resumeAt > Time.s_time + 1e-5) continue;
                 Advance(co);
             }
@@ -261,28 +254,11 @@ namespace UnityEngine
         static void Advance(Coroutine co)
         {
             co.m_lastFrame = Time.frameCount;
-            co.m_endOfFrame = false; co.m_resumeAt = 0;
+            co.m_resumeAt = 0;
             try
             {
-                while (co.m_stack.Count > 0 && !co.m_done)
-                {
-                    var top = co.m_stack.Peek();
-                    if (!top.MoveNext())
-                    {
-                        co.m_stack.Pop();
-                        if (co.m_stack.Count == 0) co.m_done = true;
-                        continue;
-                    }
-                    var y = top.Current;
-                    switch (y)
-                    {
-                        case WaitForSeconds w: co.m_resumeAt = Time.s_time + w.m_seconds; return;
-                        case WaitForEndOfFrame _: co.m_endOfFrame = true; return;
-                        case Coroutine c: if (!c.m_done) { co.m_waitFor = c; return; } continue;
-                        case IEnumerator e: co.m_stack.Push(e); continue;
-                        default: return;
-                    }
-                }
+                if (!co.m_routine.MoveNext()) co.m_done = true;
+                else if (co.m_routine.Current is WaitForSeconds w) co.m_resumeAt = Time.s_time + w.m_seconds;
             }
             catch (Exception ex) { co.m_done = true; Debug.LogException(ex); }
         }
@@ -541,7 +517,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded => name != null;
     }
 
     public static class SceneManager

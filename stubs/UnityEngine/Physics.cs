@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
 
     public struct RaycastHit
     {
@@ -58,46 +57,23 @@ namespace UnityEngine
     }
     public class MeshCollider : Collider
     {
-        public Mesh sharedMesh; public bool convex;
+        public Mesh sharedMesh;
         internal override Vector3 LocalCenter => sharedMesh != null ? sharedMesh.bounds.center : Vector3.zero;
         internal override Vector3 LocalSize => sharedMesh != null ? sharedMesh.bounds.size : Vector3.one;
     }
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
-        public bool isKinematic, useGravity = true;
-        public float mass = 1f, drag;
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-        public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z), ForceMode.Force);
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Impulse: velocity += force / Math.Max(mass, 1e-6f); break;
-                case ForceMode.VelocityChange: velocity += force; break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                default: velocity += force / Math.Max(mass, 1e-6f) * Time.fixedDeltaTime; break;
-            }
-        }
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { if (!isKinematic) angularVelocity += mode == ForceMode.Force ? torque / Math.Max(mass, 1e-6f) * Time.fixedDeltaTime : torque; }
-        public void AddExplosionForce(float force, Vector3 center, float radius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
-        {
-            var d = transform.position - center; float dist = d.magnitude;
-            if (radius > 0f && dist > radius) return;
-            var dir = (dist > 1e-5f ? d / dist : Vector3.up) + Vector3.up * upwardsModifier;
-            float k = radius > 0f ? 1f - dist / radius : 1f;
-            AddForce(dir.normalized * (force * k), mode);
-        }
+        public Vector3 velocity;
+        public bool isKinematic;
+        /// <summary>A force on a body of mass 1 for one fixed step of 0.02 s.</summary>
+        public void AddForce(Vector3 force) { if (!isKinematic) velocity += force * 0.02f; }
+        public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z));
         internal void Integrate(float dt)
         {
             if (isKinematic || dt <= 0f) return;
-            if (useGravity) velocity += Physics.gravity * dt;
-            if (drag > 0f) velocity *= Math.Max(0f, 1f - drag * dt);
+            velocity += Physics.gravity * dt;
             transform.position += velocity * dt;
-            if (angularVelocity.sqrMagnitude > 1e-12f)
-                transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
         }
     }
 
@@ -226,10 +202,8 @@ namespace UnityEngine.AI
 
         public bool isOnNavMesh => enabled && m_go != null && m_go.activeInHierarchy && !m_go.m_isAsset;
         public bool isStopped { get => m_stopped; set { if (isOnNavMesh) m_stopped = value; } }
-        public bool hasPath => m_hasPath;
         public Vector3 velocity { get => m_velocity; set => m_velocity = value; }
         public Vector3 destination { get => m_hasPath ? m_dest : transform.position; set => SetDestination(value); }
-        public float remainingDistance => m_hasPath ? Flat(m_dest - transform.position).magnitude : 0f;
         public bool SetDestination(Vector3 target)
         {
             if (!isOnNavMesh) return false;
@@ -238,7 +212,6 @@ namespace UnityEngine.AI
         }
         public void Stop() => isStopped = true;
         public void Resume() => isStopped = false;
-        public bool Warp(Vector3 p) { transform.position = p; m_hasPath = false; m_velocity = Vector3.zero; return true; }
         internal override void EngineMessage(string message) { if (message == "OnDisable") { m_hasPath = false; m_velocity = Vector3.zero; } }
         static Vector3 Flat(Vector3 v) => new Vector3(v.x, 0f, v.z);
 

@@ -47,21 +47,17 @@ namespace UnityEngine
             float sy = orthographic ? orthographicSize : (Math.Abs(l.z) < 1e-9f ? 1e-9f : l.z) * TanHalf;
             return new Vector3((l.x / sx + 1f) * 0.5f * Screen.width, (l.y / sy + 1f) * 0.5f * Screen.height, l.z);
         }
-        public Vector3 ScreenToWorldPoint(Vector3 p) { var t = transform; return t.position + t.rotation * ViewLocal(p, p.z); }
     }
 
-    public class Texture : Object { }
-    public class Texture2D : Texture { }
-    public class Sprite : Object { public Texture2D texture; }
+    public class Sprite : Object { }
 
     public class Material : Object
     {
         Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
-        public Texture mainTexture;
         internal Material() { name = "Material"; }
         public Material(Material source)
         {
-            name = source.name; mainTexture = source.mainTexture;
+            name = source.name;
             m_colors = new Dictionary<string, Color>(source.m_colors);
         }
         internal override Object CloneAsset() => new Material(this);
@@ -102,7 +98,7 @@ namespace UnityEngine
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
-    public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; public bool flipX, flipY; }
+    public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; public bool flipX; }
 
     public class Light : Behaviour { public Color color = Color.white; public float intensity = 1f; }
 
@@ -167,7 +163,6 @@ namespace UnityEngine
             return w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever || s.time < s.length;
         }
         public bool isPlaying { get { foreach (var s in m_states.Values) if (Running(s)) return true; return false; } }
-        public bool IsPlaying(string name) => m_states.TryGetValue(name, out var s) && Running(s);
         public bool Play() => clip != null && Play(clip.name);
         public bool Play(string name)
         {
@@ -177,7 +172,6 @@ namespace UnityEngine
             if (!running) { st.m_playing = true; st.time = 0f; }
             return true;
         }
-        public void CrossFade(string name, float fadeLength = 0.3f) => Play(name);
         public void Stop() { foreach (var s in m_states.Values) { s.m_playing = false; s.m_time = 0f; } }
     }
 
@@ -204,9 +198,6 @@ namespace UnityEngine
         { m_name = m_state, length = 1f, normalizedTime = m_state == null ? 0f : (float)(Time.s_time - m_stateStart) * speed };
         public void SetBool(string n, bool v) => m_params[n] = v;
         public bool GetBool(string n) => m_params.TryGetValue(n, out var v) && v is bool b && b;
-        public void SetFloat(string n, float v) => m_params[n] = v;
-        public void SetInteger(string n, int v) => m_params[n] = v;
-        public void SetTrigger(string n) => m_params[n] = true;
     }
 
     // ---------------- audio ----------------
@@ -220,14 +211,13 @@ namespace UnityEngine
         public float pitch = 1f;
         [SerializeField] float m_volume = 1f;
         [NonSerialized] bool m_playing;
-        [NonSerialized] double m_start, m_oneShotEnd;
+        [NonSerialized] double m_start;
         public float volume { get => m_volume; set => m_volume = Mathf.Clamp01(value); }
         bool Live => enabled && m_go != null && m_go.activeInHierarchy && !m_go.m_isAsset;
         float Pitch => Math.Max(Math.Abs(pitch), 1e-6f);
-        public bool isPlaying => Live && (Time.s_unscaledTime < m_oneShotEnd || (m_playing && clip != null && (loop || (Time.s_unscaledTime - m_start) * Pitch < clip.length)));
+        public bool isPlaying => Live && m_playing && clip != null && (loop || (Time.s_unscaledTime - m_start) * Pitch < clip.length);
         public void Play() { if (Live) { m_playing = true; m_start = Time.s_unscaledTime; } }
-        public void PlayOneShot(AudioClip c, float volumeScale = 1f) { if (c != null && Live) m_oneShotEnd = Math.Max(m_oneShotEnd, Time.s_unscaledTime + c.length / Pitch); }
-        public void Stop() { m_playing = false; m_oneShotEnd = 0; }
+        public void Stop() { m_playing = false; }
         internal override void EngineMessage(string message)
         {
             if (message == "OnEnable" && playOnAwake && clip != null) Play();
@@ -240,30 +230,18 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         [SerializeField] internal bool m_emission = true, m_playOnAwake = true;
-        [SerializeField] internal float m_rate = 10f;
         [NonSerialized] int m_state; // 0 untouched (play on awake), 1 playing, 2 stopped
-        [NonSerialized] int m_emitted;
 
-        public struct MinMaxCurve
-        {
-            public float constant;
-            public MinMaxCurve(float c) { constant = c; }
-            public static implicit operator MinMaxCurve(float c) => new MinMaxCurve(c);
-        }
         public struct EmissionModule
         {
             internal ParticleSystem m_ps;
             public bool enabled { get => m_ps.m_emission; set => m_ps.m_emission = value; }
-            public MinMaxCurve rateOverTime { get => m_ps.m_rate; set => m_ps.m_rate = value.constant; }
         }
         public EmissionModule emission => new EmissionModule { m_ps = this };
-        public bool playOnAwake { get => m_playOnAwake; set => m_playOnAwake = value; }
-        public int particleCount => m_emitted;
         public bool isPlaying => m_go != null && m_go.activeInHierarchy && !m_go.m_isAsset && (m_state == 1 || (m_state == 0 && m_playOnAwake));
         public bool isStopped => !isPlaying;
         public void Play(bool withChildren = true) { foreach (var p in Systems(withChildren)) p.m_state = 1; }
         public void Stop(bool withChildren = true) { foreach (var p in Systems(withChildren)) p.m_state = 2; }
-        public void Emit(int count) { m_emitted += count; }
         ParticleSystem[] Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
     }
 }

@@ -15,9 +15,7 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time => (float)s_time;
-        public static float unscaledTime => (float)s_unscaledTime;
         public static float timeSinceLevelLoad => (float)s_timeSinceLevelLoad;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
         public static float timeScale
         {
@@ -34,7 +32,7 @@ namespace UnityEngine
         internal static void ResetAll()
         {
             s_time = s_unscaledTime = s_timeSinceLevelLoad = 0; s_scale = 1f;
-            deltaTime = unscaledDeltaTime = 0f; frameCount = 0; fixedDeltaTime = 0.02f;
+            deltaTime = unscaledDeltaTime = 0f; frameCount = 0;
         }
     }
 
@@ -102,9 +100,7 @@ namespace UnityEngine
         }
 
         public static Vector3 mousePosition { get; private set; }
-        public static bool GetKey(KeyCode k) => s_frameKeys.Contains(k);
         public static bool GetKeyDown(KeyCode k) => s_frameKeys.Contains(k) && !s_prevKeys.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => !s_frameKeys.Contains(k) && s_prevKeys.Contains(k);
         public static bool GetMouseButton(int b) => b >= 0 && b < 3 && s_frameMouse[b];
         public static bool GetMouseButtonDown(int b) => b >= 0 && b < 3 && s_frameMouse[b] && !s_prevMouse[b];
         public static bool GetMouseButtonUp(int b) => b >= 0 && b < 3 && !s_frameMouse[b] && s_prevMouse[b];
@@ -156,13 +152,7 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) => Set(key, 'i', value.ToString(CultureInfo.InvariantCulture));
-        public static void SetFloat(string key, float value) => Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture));
-        public static void SetString(string key, string value) => Set(key, 's', value ?? "");
         public static int GetInt(string key, int defaultValue = 0) => TryGet(key, 'i', out var v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out var r) ? r : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => TryGet(key, 'f', out var v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out var r) ? r : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => TryGet(key, 's', out var v) ? v : defaultValue;
-        public static bool HasKey(string key) => key != null && Data.ContainsKey(key);
-        public static void DeleteKey(string key) { if (key != null && Data.Remove(key)) Save(); }
         public static void DeleteAll() { Data.Clear(); Save(); }
         public static void Save()
         {
@@ -182,7 +172,6 @@ namespace UnityEngine
         public static int height { get; set; } = 720;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
         /// <summary>Host side: sets the screen size used by cameras and scripts.</summary>
-        public static void SetResolution(int w, int h, bool fullscreen = true) { width = w; height = h; }
     }
 
 
@@ -200,8 +189,6 @@ namespace UnityEngine
         static void Write(string prefix, object m) => Console.Out.WriteLine(prefix + (m == null ? "Null" : m.ToString()));
         public static void Log(object message) => Write("", message);
         public static void Log(object message, Object context) => Write("", message);
-        public static void LogWarning(object message) => Write("Warning: ", message);
-        public static void LogWarning(object message, Object context) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
         public static void LogError(object message, Object context) => Write("Error: ", message);
         public static void LogException(Exception e)
@@ -212,8 +199,6 @@ namespace UnityEngine
             Console.Out.WriteLine("Exception: " + e.GetType().Name + ": " + e.Message + where);
         }
         public static void LogException(Exception e, Object context) => LogException(e);
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f, bool depthTest = true) { }
         public static void Break() { }
     }
 }

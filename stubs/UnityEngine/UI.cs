@@ -14,8 +14,6 @@ namespace UnityEngine.Events
         List<UnityAction> m_calls = new List<UnityAction>();
         List<UnityAction> Calls => m_calls ??= new List<UnityAction>();
         public void AddListener(UnityAction call) { if (call != null) Calls.Add(call); }
-        public void RemoveListener(UnityAction call) => Calls.Remove(call);
-        public void RemoveAllListeners() => Calls.Clear();
         public void Invoke() { foreach (var c in Calls.ToArray()) c(); }
     }
 }
@@ -58,7 +56,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] string m_Text = "";
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
