@@ -134,18 +134,21 @@ public class BattleTests : GameTest
     [Fact]
     public void UnboughtModeAsksBillingAndIsNotEntered()
     {
-        StartGame(6);
+        StartGame(5);
         Battle((-20, 0));
         Assert.Contains("Sniper is not pressable (not shown)", Run("press Sniper"));
+        StartGame(6);
+        Battle((-20, 0));
         var log = new StringWriter();
         TextWriter old = Console.Out;
         Console.SetOut(log);
-        try { GameController.Instance.OnButtonPremiumMode(PremiumModes.SniperMode); }
+        try { Run("press Sniper"); }
         finally { Console.SetOut(old); }
         Assert.Contains("[IAP] Purchase SniperMode requested", log.ToString());
+        Assert.True(Panel("BattleUI").activeSelf);
         Assert.False(Panel("SniperUI").activeSelf);
-        Assert.False(GameObject.Find("SniperMode") != null);
         Assert.False(GameModel.FPSMode);
+        Assert.False(GameModel.GtPremiumModePurchased(PremiumModes.SniperMode));
     }
 
     [Fact]

@@ -1,5 +1,6 @@
-// Stand-in for the in-app purchase (billing) service. The store is never reachable: purchase
-// requests are logged and stay unpaid, no mode is ever unlocked and PurchaseEvent is never raised.
+// Stand-in for the in-app purchase (billing) service. The store is there and refuses every
+// payment: purchase requests are logged and stay unpaid, no mode is ever unlocked and
+// PurchaseEvent is never raised.
 using System;
 using UnityEngine;
 
@@ -26,12 +27,12 @@ public class IAPIntegration
 
     public bool IsInitialized()
     {
-        return false;
+        return true;
     }
 
     public string GetPriceText(PremiumModes mode)
     {
-        return "Not available";
+        return "Buy";
     }
 
     public void BuySniper()
@@ -56,6 +57,6 @@ public class IAPIntegration
 
     private void RequestPurchase(PremiumModes mode)
     {
-        Debug.Log("[IAP] Purchase " + mode + " requested: store not available, not purchased");
+        Debug.Log("[IAP] Purchase " + mode + " requested: payment refused, not purchased");
     }
 }
