@@ -21,7 +21,7 @@ namespace Player
         static readonly string[] ArtPaths =
         {
             "Game/BloodRedDarker", "Game/Explosion", "Game/Explosion2", "Game/Explosion2Air", "Game/Explosion3",
-            "Game/Explosion4", "Game/GroundRockHit", "Game/HealingBuff", "Game/HealingBuffSmall", "Game/Gold/Gold0",
+            "Game/Explosion4", "Game/GroundRockHit", "Game/HealingBuff", "Game/HealingBuffSmall",
         };
 
         public static void Register()
@@ -43,10 +43,15 @@ namespace Player
                 grenade.AddComponent<Grenade>();
                 Resources.Register("Game/GrenadeExplosive2", grenade);
 
-                GameObject ball = Projectile("EnergyBall");
+                // No Rigidbody: the ball flies only as EnergyBall moves it.
+                GameObject ball = new GameObject("EnergyBall");
                 ball.AddComponent<EnergyBall>();
                 ball.AddComponent<BoxCollider>().isTrigger = true;
                 Resources.Register("Game/EnergyBall", ball);
+
+                GameObject gold = new GameObject("Gold0");
+                Set(gold.AddComponent<GoldResource>(), "_container", Obj("Container", gold.transform).transform);
+                Resources.Register("Game/Gold/Gold0", gold);
 
                 Rocket = new GameObject("Rocket");
                 Rocket.AddComponent<FPSRocket>();
@@ -156,6 +161,7 @@ namespace Player
             Obj("Healthbar", health.transform).AddComponent<Slider>();
             Obj("selected object", go.transform);
 
+            Set(go.AddComponent<UnitColors>(), "_renderers", new Renderer[] { Obj("Body", go.transform).AddComponent<SkinnedMeshRenderer>() });
             BoxCollider box = go.AddComponent<BoxCollider>();
             if (kind == Kind.Tank)
             {

@@ -119,6 +119,8 @@ namespace Player
                 default:
                     return Help + "\n";
             }
+            // A reloaded scene is shown once it has started: its Starts ran, then the unit prices.
+            while (Time.timeSinceLevelLoad < 1.5f * FrameLength && Time.timeScale > 0) Step(1);
             return (note != null ? note + "\n" : "") + Screen();
         }
 

@@ -78,6 +78,7 @@ public class CharacterManager : MonoBehaviour
         if (unitType == UnitTypes.GoldMiner || unitType == UnitTypes.GoldMinerAlien)
         {
             TutorialController.TrainedGoldMiners++;
+            unit.GetComponent<Character>().SetResourceGatePosition(PlayerCastleVisuals.Instance.GatePosPlayer);
         }
         else
         {

@@ -7,7 +7,7 @@ public class RemoveCloseGold : MonoBehaviour {
 
 	void Start ()
 	{
-		foreach (GoldResource gr in GameModel.GoldResources)
+		foreach (GoldResource gr in GameModel.GoldResources.ToArray())
 		{
 			float dist = Vector3.Distance(
 				transform.position, gr.transform.position);

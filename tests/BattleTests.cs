@@ -62,6 +62,10 @@ public class BattleTests : GameTest
         GameModel.PlayerColor = playerColor;
         Battle((-20, 0));
         Assert.Equal(enemyColor, GameModel.EnemyUnitColor);
+        Run("wait 0.1");
+        Func<Transform, Material> worn = u => u.Find("Body").GetComponent<Renderer>().sharedMaterial;
+        Assert.Same(MaterialsSettings.Instance.Materials[enemyColor], worn(GameModel.EnemyAllUnits[0].transform));
+        Assert.Same(MaterialsSettings.Instance.Materials[playerColor], worn(GameModel.PlayerTroops[0]));
     }
 
     [Fact]
@@ -88,8 +92,10 @@ public class BattleTests : GameTest
         Assert.Contains("Victory!", Player.Program.Screen());
         Run("wait 2.8");
         Assert.True(Panel("VictoryUI").activeSelf);
-        Run("wait 0.4");
-        Assert.Contains("LevelText: Level 2", Player.Program.Screen());
+        string screen = Run("wait 0.02");
+        while (screen.Contains("Victory!")) screen = Run("wait 0.02"); // the last wait ends on the reload's frame
+        Assert.Contains("LevelText: Level 2", screen);
+        Assert.Contains("Unit0 TerrorMelee 75", screen);
         Assert.True(Panel("GameUI").activeSelf);
         Assert.Equal(444, GameModel.Gold);
     }

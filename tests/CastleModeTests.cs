@@ -118,20 +118,26 @@ public class CastleModeTests : GameTest
     }
 
     [Fact]
-    public void GoldMinersDeliverToTheirSide()
+    public void GoldMinersDeliverToTheirSideAndDepositsNearbyAreRemoved()
     {
         StartGame();
-        GameObject gate = Obj("Gate", null, new Vector3(-20, 3, 40));
-        Obj("Gold", null, new Vector3(-10, 3, 40)).AddComponent<GoldResource>();
-        foreach (bool enemy in new[] { false, true })
-        {
-            Character miner = GameFactory.CreateGameObject("Units/GoldMiner", gate.transform.position).GetComponent<Character>();
-            if (enemy) miner.SetIsEnemy();
-            miner.SetResourceGatePosition(gate.transform);
-        }
+        Obj("GoldField", null, new Vector3(-60, 3, 20)).AddComponent<GoldField>();
+        GoldResource[] near = Many(3, i => GameFactory.CreateGameObject("Game/Gold/Gold0", new Vector3(100 + i * 2.6f, 3, 200)).GetComponent<GoldResource>());
+        Run("wait 0.1");
+        Obj("RemoveCloseGold", null, new Vector3(99, 3, 200)).AddComponent<RemoveCloseGold>();
+        Run("wait 6");
+        Assert.True(near[0] == null && near[1] == null && near[2] != null);
+        Assert.Equal(9, GameModel.GoldResources.Count);
+
+        Set(CharacterManager.Instance, "_units", new[] { UnitTypes.GoldMiner });
+        CharacterManager.Instance.OnSelectUnit(0);
+        CharacterManager.Instance.SpawnCharacter(Obj("Cell", null, new Vector3(-60, 3, 0)).transform);
+        Character enemy = GameFactory.CreateGameObject("Units/GoldMiner", new Vector3(-60, 3, 0)).GetComponent<Character>();
+        enemy.SetIsEnemy();
+        enemy.SetResourceGatePosition(Obj("Gate", null, new Vector3(-60, 3, 0)).transform);
         EnemySpawner.Gold = 0;
         int gold = GameModel.Gold;
-        Run("wait 16");
+        Run("wait 15");
         Assert.Single(GameModel.PlayerGoldCollectors);
         Assert.InRange(GameModel.Gold - gold, 20, 34);
         Assert.InRange(EnemySpawner.Gold, 20, 34);

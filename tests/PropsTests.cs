@@ -57,6 +57,22 @@ public class PropsTests : GameTest
     }
 
     [Fact]
+    public void EnergyBallFliesToTheNearestEnemyAndHurtsIt()
+    {
+        StartGame();
+        Character caster = GameFactory.CreateGameObject("Units/TerrorMelee", new Vector3(0, 3, 60)).GetComponent<Character>();
+        Set(caster.gameObject.AddComponent<ShootEnergyBall>(), "_character", caster);
+        Character enemy = GameFactory.CreateGameObject("Units/TerrorMelee", new Vector3(12, 3, 60)).GetComponent<Character>();
+        GameModel.AddEnemyTroop(enemy.transform);
+        Run("wait 2.1");
+        GameObject ball = GameObject.Find("EnergyBall(Clone)");
+        Assert.NotNull(ball);
+        Run("wait 1.5");
+        Assert.True(ball == null);
+        Assert.InRange(enemy.lives, 6, 13);
+    }
+
+    [Fact]
     public void RandomLooksPickOneOption()
     {
         StartGame();
