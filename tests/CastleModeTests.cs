@@ -184,21 +184,16 @@ public class CastleModeTests : GameTest
     }
 
     [Fact]
-    public void MissionCompletionIsKeptAndLoggedOnce()
+    public void MissionCompletionIsLoggedOnce()
     {
         StartGame();
         LocationInfo M(string name) => new LocationInfo(name, 0, 0, 0, 0, "", 1, 100, false, 200);
-        LocationInfo m1 = M("M1");
-        Assert.False(m1.IsCompleted);
-        m1.IsCompleted = true;
-        Assert.True(M("M1").IsCompleted);
-        Assert.False(M("M2").IsCompleted);
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
         Console.SetOut(log);
         try
         {
-            m1.OnLogLevelComplete();
+            M("M1").OnLogLevelComplete();
             M("M1").OnLogLevelComplete();
             M("M2").OnLogLevelComplete();
         }

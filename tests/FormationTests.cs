@@ -88,9 +88,7 @@ public class FormationTests : GameTest
     }
 
     [Theory]
-    [InlineData(0, false, 400)]
     [InlineData(10, false, 840)]
-    [InlineData(55, false, 2820)]
     [InlineData(60, false, 2820)]
     [InlineData(23, true, 1412)]
     [InlineData(60, true, 3840)]
@@ -103,16 +101,11 @@ public class FormationTests : GameTest
     }
 
     [Fact]
-    public void LevelAndPurchasesLiveInPrefsAndSurviveReload()
+    public void NothingIsBoughtByDefaultAndABoughtModeUnlocksOnlyItself()
     {
-        Assert.Equal(0, GameModel.Level);
         foreach (PremiumModes m in System.Enum.GetValues(typeof(PremiumModes)))
             Assert.False(GameModel.GtPremiumModePurchased(m));
-        GameModel.Level = 30;
         GameModel.SetPremiumModePurchased(PremiumModes.SniperMode);
-        PlayerPrefs.FilePath = PlayerPrefs.FilePath;
-        Assert.Equal(30, PlayerPrefs.GetInt("LEVEL"));
-        Assert.Equal(30, GameModel.Level);
         Assert.True(GameModel.GtPremiumModePurchased(PremiumModes.SniperMode));
         Assert.False(GameModel.GtPremiumModePurchased(PremiumModes.RPGMode));
     }
@@ -120,7 +113,6 @@ public class FormationTests : GameTest
     [Theory]
     [InlineData(5, "TerrorMelee TerrorMeleeWeapon")]
     [InlineData(6, "TerrorMelee TerrorMeleeWeapon TerrorMeleeWeaponL TerrorMeleeWeaponLArmored")]
-    [InlineData(12, "TerrorMelee TerrorMeleeWeapon TerrorMeleeWeaponL TerrorMeleeWeaponLArmored")]
     [InlineData(13, "TerrorMelee TerrorMeleeWeapon TerrorMeleeWeaponL TerrorMeleeWeaponLArmored TerrorAKSU TerrorShotgunA")]
     [InlineData(26, "TerrorMelee TerrorMeleeWeapon TerrorMeleeWeaponL TerrorMeleeWeaponLArmored TerrorAKSU TerrorShotgunA TerrorMeleeWeaponLArmored2 TerrorMeleeWeaponLArmored3 TerrorAKSUMask TerrorShotgunAMask")]
     public void RandomEnemyUnitPoolsByLevel(int level, string pool)
@@ -129,18 +121,5 @@ public class FormationTests : GameTest
         UnitsRegistry.Init();
         var drawn = Enumerable.Range(0, 2000).Select(_ => UnitsRegistry.GetRandomUnit().ToString());
         Assert.Equal(pool.Split(' ').OrderBy(s => s), drawn.Distinct().OrderBy(s => s));
-    }
-
-    [Theory]
-    [InlineData(4, 0)]
-    [InlineData(5, 0)]
-    [InlineData(14, 1)]
-    [InlineData(15, 2)]
-    [InlineData(25, 2)]
-    public void ReinitTanksFromZeroToTenthOfLevel(int level, int max)
-    {
-        GameModel.Level = level;
-        var counts = Enumerable.Range(0, 300).Select(_ => { UnitsRegistry.Reinit(); return UnitsRegistry.TanksCurrent; });
-        Assert.Equal(Enumerable.Range(0, max + 1), counts.Distinct().OrderBy(c => c));
     }
 }

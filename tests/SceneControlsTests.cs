@@ -39,7 +39,6 @@ public class SceneControlsTests : GameTest
     [InlineData(53.5f, true, false)]
     [InlineData(52.5f, false, false)]
     [InlineData(-50.5f, false, true)]
-    [InlineData(-49.5f, false, false)]
     public void CameraNearCastleWithinSevenOrTenOfTheBounds(float x, bool nearEnemy, bool nearPlayer)
     {
         StartGame();

@@ -516,7 +516,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
@@ -531,11 +530,6 @@ namespace UnityEngine.SceneManagement
             if (i >= 0) s_scenes[i] = (name, build); else s_scenes.Add((name, build));
         }
         public static Scene GetActiveScene() => s_active;
-        public static void LoadScene(int index)
-        {
-            if (index < 0 || index >= s_scenes.Count) { Debug.LogError("Scene with build index " + index + " couldn't be loaded."); return; }
-            LoadScene(s_scenes[index].name);
-        }
         public static void LoadScene(string name)
         {
             if (s_scenes.FindIndex(s => s.name == name) < 0) { Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been registered."); return; }
@@ -547,7 +541,7 @@ namespace UnityEngine.SceneManagement
             if (i < 0) return;
             EngineLoop.DestroyScene();
             Time.s_timeSinceLevelLoad = 0;
-            s_active = new Scene { name = name, buildIndex = i };
+            s_active = new Scene { name = name };
             EngineLoop.Suspend();
             try { s_scenes[i].build?.Invoke(); }
             catch (Exception e) { Debug.LogException(e); }
@@ -565,12 +559,5 @@ namespace UnityEngine
         public static void Register(string path, Object asset) => s_assets[Norm(path)] = asset;
         static string Norm(string p) => (p ?? "").Replace('\\', '/').Trim('/');
         public static Object Load(string path) => s_assets.TryGetValue(Norm(path), out var a) && a ? a : null;
-        public static Object Load(string path, Type type)
-        {
-            var a = Load(path);
-            if (a == null || type.IsInstanceOfType(a)) return a;
-            return a is GameObject go && typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : null;
-        }
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
     }
 }

@@ -195,14 +195,12 @@ namespace UnityEngine.AI
     /// <summary>Moves straight toward its destination on XZ at its speed; no real navmesh.</summary>
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f, angularSpeed = 120f, acceleration = 8f, stoppingDistance, radius = 0.5f;
-        public bool updateRotation = true;
+        public float speed = 3.5f, angularSpeed = 120f, stoppingDistance, radius = 0.5f;
         [NonSerialized] bool m_hasPath, m_stopped;
-        [NonSerialized] Vector3 m_dest, m_velocity;
+        [NonSerialized] Vector3 m_dest;
 
         public bool isOnNavMesh => enabled && m_go != null && m_go.activeInHierarchy && !m_go.m_isAsset;
         public bool isStopped { get => m_stopped; set { if (isOnNavMesh) m_stopped = value; } }
-        public Vector3 velocity { get => m_velocity; set => m_velocity = value; }
         public Vector3 destination { get => m_hasPath ? m_dest : transform.position; set => SetDestination(value); }
         public bool SetDestination(Vector3 target)
         {
@@ -212,12 +210,11 @@ namespace UnityEngine.AI
         }
         public void Stop() => isStopped = true;
         public void Resume() => isStopped = false;
-        internal override void EngineMessage(string message) { if (message == "OnDisable") { m_hasPath = false; m_velocity = Vector3.zero; } }
+        internal override void EngineMessage(string message) { if (message == "OnDisable") m_hasPath = false; }
         static Vector3 Flat(Vector3 v) => new Vector3(v.x, 0f, v.z);
 
         internal void Move(float dt)
         {
-            m_velocity = Vector3.zero;
             if (!isOnNavMesh || m_stopped || !m_hasPath || dt <= 0f) return;
             var t = transform;
             var d = Flat(m_dest - t.position);
@@ -225,10 +222,8 @@ namespace UnityEngine.AI
             if (dist <= Math.Max(stoppingDistance, 1e-4f)) return;
             float step = Math.Min(speed * dt, dist);
             var dir = d / dist;
-            m_velocity = dir * speed;
             t.position += dir * step;
-            if (updateRotation)
-                t.rotation = Quaternion.RotateTowards(t.rotation, Quaternion.LookRotation(dir), angularSpeed * dt);
+            t.rotation = Quaternion.RotateTowards(t.rotation, Quaternion.LookRotation(dir), angularSpeed * dt);
         }
     }
 }

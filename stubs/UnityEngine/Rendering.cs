@@ -10,7 +10,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         internal static readonly List<Camera> s_enabled = new List<Camera>();
-        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f;
+        public float fieldOfView = 60f, nearClipPlane = 0.3f, orthographicSize = 5f;
         public bool orthographic;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
@@ -207,7 +207,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake = true;
+        public bool loop, playOnAwake = true;
         public float pitch = 1f;
         [SerializeField] float m_volume = 1f;
         [NonSerialized] bool m_playing;
@@ -239,7 +239,6 @@ namespace UnityEngine
         }
         public EmissionModule emission => new EmissionModule { m_ps = this };
         public bool isPlaying => m_go != null && m_go.activeInHierarchy && !m_go.m_isAsset && (m_state == 1 || (m_state == 0 && m_playOnAwake));
-        public bool isStopped => !isPlaying;
         public void Play(bool withChildren = true) { foreach (var p in Systems(withChildren)) p.m_state = 1; }
         public void Stop(bool withChildren = true) { foreach (var p in Systems(withChildren)) p.m_state = 2; }
         ParticleSystem[] Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };

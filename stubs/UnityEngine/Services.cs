@@ -171,7 +171,6 @@ namespace UnityEngine
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        /// <summary>Host side: sets the screen size used by cameras and scripts.</summary>
     }
 
 
@@ -188,9 +187,7 @@ namespace UnityEngine
     {
         static void Write(string prefix, object m) => Console.Out.WriteLine(prefix + (m == null ? "Null" : m.ToString()));
         public static void Log(object message) => Write("", message);
-        public static void Log(object message, Object context) => Write("", message);
         public static void LogError(object message) => Write("Error: ", message);
-        public static void LogError(object message, Object context) => Write("Error: ", message);
         public static void LogException(Exception e)
         {
             string where = "";
@@ -198,7 +195,6 @@ namespace UnityEngine
             if (st != null) { var first = st.Split('\n')[0].Trim(); if (first.StartsWith("at ")) where = " (" + first.Substring(3) + ")"; }
             Console.Out.WriteLine("Exception: " + e.GetType().Name + ": " + e.Message + where);
         }
-        public static void LogException(Exception e, Object context) => LogException(e);
         public static void Break() { }
     }
 }

@@ -31,13 +31,10 @@ namespace UnityEngine.EventSystems
     {
         /// <summary>The enabled EventSystem, null when there is none.</summary>
         public static EventSystem current { get; set; }
-        /// <summary>Host side: what IsPointerOverGameObject answers (default false).</summary>
-        public static bool PointerOverUI { get; set; }
-        public bool IsPointerOverGameObject() => PointerOverUI;
-        public bool IsPointerOverGameObject(int pointerId) => PointerOverUI;
+        public bool IsPointerOverGameObject() => false;
         void OnEnable() { if (current == null) current = this; }
         void OnDisable() { if (current == this) current = null; }
-        internal static void ResetStatics() { current = null; PointerOverUI = false; }
+        internal static void ResetStatics() { current = null; }
     }
 }
 
@@ -61,8 +58,6 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        [SerializeField] float m_FillAmount = 1f;
-        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
     }
 
     public class Selectable : UIBehaviour
@@ -78,12 +73,11 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick { get => m_OnClick ??= new ButtonClickedEvent(); set => m_OnClick = value; }
     }
 
-    /// <summary>value is kept within minValue..maxValue (0..1 by default).</summary>
+    /// <summary>value is kept within 0..maxValue (0..1 by default).</summary>
     public class Slider : Selectable
     {
-        [SerializeField] float m_MinValue, m_MaxValue = 1f, m_Value;
-        public float minValue { get => m_MinValue; set { m_MinValue = value; this.value = m_Value; } }
+        [SerializeField] float m_MaxValue = 1f, m_Value;
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; this.value = m_Value; } }
-        public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, Math.Min(m_MinValue, m_MaxValue), Math.Max(m_MinValue, m_MaxValue)); }
+        public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, Math.Min(0f, m_MaxValue), Math.Max(0f, m_MaxValue)); }
     }
 }
