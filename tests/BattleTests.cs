@@ -15,6 +15,26 @@ public class BattleTests : GameTest
 
     static string F(float v) => v.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
+    static Ray CrosshairRay() => Camera.main.ScreenPointToRay(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0));
+
+    /// <summary>
+    /// Drags the sniper or rocket view until the crosshair's ray hits the unit: a drag pixel moves
+    /// the aim 0.03 along x or about 0.008 along z, and the unit is led by the drag's 0.24 s.
+    /// </summary>
+    static RaycastHit Aim(Transform unit)
+    {
+        RaycastHit hit = default;
+        for (int i = 0; i < 8 && !(Physics.Raycast(CrosshairRay(), out hit) && hit.transform == unit); i++)
+        {
+            Ray ray = CrosshairRay();
+            Vector3 lead = unit.position + unit.GetComponent<UnityEngine.AI.NavMeshAgent>().velocity * 0.24f;
+            Vector3 d = lead - ray.GetPoint((4 - ray.origin.y) / ray.direction.y);
+            Run($"drag {F(d.x / 0.03f)} {F(d.z / 0.008f)}");
+        }
+        Assert.Same(unit, hit.transform);
+        return hit;
+    }
+
     /// <summary>Places troops on the given cells and starts the battle.</summary>
     static void Battle(params (int x, int z)[] cells)
     {
@@ -154,13 +174,12 @@ public class BattleTests : GameTest
         GameModel.SetPremiumModePurchased(PremiumModes.SniperMode);
         StartGame(0);
         Battle((-44, -16));
-        Run("wait 0.4");
         Run("press Sniper");
         Assert.True(Panel("SniperUI").activeSelf);
-        Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0));
+        Run("wait 1"); // the camera sinks to height 25
         GameObject enemy = GameModel.EnemyAllUnits[0];
         Character target = enemy.GetComponent<Character>();
-        enemy.transform.position = ray.GetPoint((4.5f - ray.origin.y) / ray.direction.y) - new Vector3(0, 1.5f, 0);
+        Aim(enemy.transform);
         Run("press SniperShoot");
         Assert.DoesNotContain(enemy, GameModel.EnemyAllUnits);
         Assert.True(target.lives < 1);
@@ -180,18 +199,19 @@ public class BattleTests : GameTest
         GameModel.SetPremiumModePurchased(PremiumModes.RPGMode);
         StartGame(0);
         Battle((-44, -16));
-        Run("wait 0.4");
         Run("press Rocket");
         Assert.True(GameObject.Find("RocketMode").activeSelf);
-        Run("press RocketShoot");
-        Transform rocket = GameObject.Find("Rocket(Clone)").transform;
-        Until(() => rocket.position.y < 8, 12);
-        Vector3 impact = rocket.position + rocket.forward * ((rocket.position.y - 3.3f) / -rocket.forward.y);
+        Run("wait 1");
         GameObject enemy = GameModel.EnemyAllUnits[0];
         Character target = enemy.GetComponent<Character>();
+        Vector3 aim = Aim(enemy.transform).point;
+        Run("press RocketShoot");
+        Transform rocket = GameObject.Find("Rocket(Clone)").transform;
+        Assert.True(Vector3.Angle(Camera.main.transform.forward, rocket.forward) < 0.1f);
         Assert.Equal(20, target.lives);
-        enemy.transform.position = new Vector3(impact.x, 3, impact.z);
-        Until(() => rocket == null, 2);
+        Until(() => rocket == null, 3);
+        Vector3 impact = GameObject.Find("Explosion2(Clone)").transform.position;
+        Assert.True(Vector3.Distance(aim, impact) < 2, aim + " " + impact);
         Run("wait 0.1");
         Assert.True(target.lives < 1);
         Assert.DoesNotContain(enemy, GameModel.EnemyAllUnits);
