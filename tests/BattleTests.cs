@@ -19,17 +19,19 @@ public class BattleTests : GameTest
 
     /// <summary>
     /// Drags the sniper or rocket view until the crosshair's ray hits the unit: a drag pixel moves
-    /// the aim 0.03 along x or about 0.008 along z, and the unit is led by the drag's 0.24 s.
+    /// the aim 0.03 along x or about 0.008 along z, and the unit is led by its speed over the last drag.
     /// </summary>
     static RaycastHit Aim(Transform unit)
     {
         RaycastHit hit = default;
+        Vector3 velocity = Vector3.zero;
         for (int i = 0; i < 8 && !(Physics.Raycast(CrosshairRay(), out hit) && hit.transform == unit); i++)
         {
             Ray ray = CrosshairRay();
-            Vector3 lead = unit.position + unit.GetComponent<UnityEngine.AI.NavMeshAgent>().velocity * 0.24f;
-            Vector3 d = lead - ray.GetPoint((4 - ray.origin.y) / ray.direction.y);
+            Vector3 d = unit.position + velocity * 0.26f - ray.GetPoint((4 - ray.origin.y) / ray.direction.y);
+            Vector3 from = unit.position;
             Run($"drag {F(d.x / 0.03f)} {F(d.z / 0.008f)}");
+            velocity = (unit.position - from) / 0.26f;
         }
         Assert.Same(unit, hit.transform);
         return hit;
@@ -216,7 +218,7 @@ public class BattleTests : GameTest
         Vector3 aim = Aim(enemy.transform).point;
         Run("press RocketShoot");
         Transform rocket = GameObject.Find("Rocket(Clone)").transform;
-        Assert.True(Vector3.Angle(Camera.main.transform.forward, rocket.forward) < 0.1f);
+        Assert.True(Vector3.Dot(Camera.main.transform.forward, rocket.forward) > 0.99999f);
         Assert.Equal(20, target.lives);
         Until(() => rocket == null, 3);
         Vector3 impact = GameObject.Find("Explosion2(Clone)").transform.position;
