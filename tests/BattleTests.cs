@@ -17,23 +17,22 @@ public class BattleTests : GameTest
 
     static Ray CrosshairRay() => Camera.main.ScreenPointToRay(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0));
 
+    /// <summary>Where the crosshair's ray is at a unit's mid-height.</summary>
+    static Vector3 Crosshair() => CrosshairRay().GetPoint((4 - CrosshairRay().origin.y) / CrosshairRay().direction.y);
+
     /// <summary>
-    /// Drags the sniper or rocket view until the crosshair's ray hits the unit: a drag pixel moves
-    /// the aim 0.03 along x or about 0.008 along z, and the unit is led by its speed over the last drag.
+    /// Drags the sniper or rocket view until the crosshair's ray hits an enemy: small down-drags
+    /// tilt the view nearer, while side-drags follow the enemies' mean x.
     /// </summary>
-    static RaycastHit Aim(Transform unit)
+    static RaycastHit AimAtEnemy()
     {
         RaycastHit hit = default;
-        Vector3 velocity = Vector3.zero;
-        for (int i = 0; i < 8 && !(Physics.Raycast(CrosshairRay(), out hit) && hit.transform == unit); i++)
+        for (int i = 0; i < 80 && !(Physics.Raycast(CrosshairRay(), out hit) && GameModel.EnemyAllUnits.Contains(hit.transform.gameObject)); i++)
         {
-            Ray ray = CrosshairRay();
-            Vector3 d = unit.position + velocity * 0.26f - ray.GetPoint((4 - ray.origin.y) / ray.direction.y);
-            Vector3 from = unit.position;
-            Run($"drag {F(d.x / 0.03f)} {F(d.z / 0.008f)}");
-            velocity = (unit.position - from) / 0.26f;
+            float dx = GameModel.EnemyAllUnits.Average(e => e.transform.position.x) - Crosshair().x;
+            Run($"drag {F(dx / 0.06f)} -20");
         }
-        Assert.Same(unit, hit.transform);
+        Assert.Contains(hit.transform.gameObject, GameModel.EnemyAllUnits);
         return hit;
     }
 
@@ -183,14 +182,15 @@ public class BattleTests : GameTest
     public void SniperShotKillsEnemyAndEmptyMagazineNeedsReload()
     {
         GameModel.SetPremiumModePurchased(PremiumModes.SniperMode);
-        StartGame(0);
-        Battle((-44, -16));
+        StartGame(6);
+        Battle((-44, -16), (-44, -12), (-44, -8));
+        Run("wait 5");
         Run("press Sniper");
         Assert.True(Panel("SniperUI").activeSelf);
         Run("wait 1"); // the camera sinks to height 25
-        GameObject enemy = GameModel.EnemyAllUnits[0];
+        Assert.True(Crosshair().z > 12); // beyond the far row; dragging down tilts the view nearer
+        GameObject enemy = AimAtEnemy().transform.gameObject;
         Character target = enemy.GetComponent<Character>();
-        Aim(enemy.transform);
         Run("press SniperShoot");
         Assert.DoesNotContain(enemy, GameModel.EnemyAllUnits);
         Assert.True(target.lives < 1);
@@ -208,21 +208,23 @@ public class BattleTests : GameTest
     public void RocketExplodesOnImpactAndKillsEnemyNearby()
     {
         GameModel.SetPremiumModePurchased(PremiumModes.RPGMode);
-        StartGame(0);
-        Battle((-44, -16));
+        StartGame(6);
+        Battle((-44, -16), (-44, -12), (-44, -8));
+        Run("wait 5");
         Run("press Rocket");
         Assert.True(GameObject.Find("RocketMode").activeSelf);
         Run("wait 1");
-        GameObject enemy = GameModel.EnemyAllUnits[0];
+        RaycastHit aim = AimAtEnemy();
+        GameObject enemy = aim.transform.gameObject;
         Character target = enemy.GetComponent<Character>();
-        Vector3 aim = Aim(enemy.transform).point;
+        Vector3 forward = Camera.main.transform.forward;
         Run("press RocketShoot");
         Transform rocket = GameObject.Find("Rocket(Clone)").transform;
-        Assert.True(Vector3.Dot(Camera.main.transform.forward, rocket.forward) > 0.99999f);
+        Assert.True(Vector3.Dot(forward, rocket.forward) > 0.99999f);
         Assert.Equal(20, target.lives);
         Until(() => rocket == null, 3);
         Vector3 impact = GameObject.Find("Explosion2(Clone)").transform.position;
-        Assert.True(Vector3.Distance(aim, impact) < 2, aim + " " + impact);
+        Assert.True(Vector3.Distance(aim.point, impact) < 2, aim.point + " " + impact);
         Run("wait 0.1");
         Assert.True(target.lives < 1);
         Assert.DoesNotContain(enemy, GameModel.EnemyAllUnits);

@@ -23,12 +23,12 @@ public class SceneControlsTests : GameTest
             {
                 Run("drag " + d);
                 Assert.InRange(cam.position.x, -60f, 60f);
-                Assert.InRange(cam.position.z, -19f, 5f);
+                Assert.InRange(cam.position.z, 0f, 20f);
                 lo = Vector3.Min(lo, cam.position);
                 hi = Vector3.Max(hi, cam.position);
             }
         }
-        Assert.True(hi.x > 50 && lo.x < -40 && lo.z < -15 && cam.position.z > -5, lo + " " + hi);
+        Assert.True(hi.x > 50 && lo.x < -40 && lo.z < 4 && cam.position.z > 10, lo + " " + hi);
         Run("pinch 3000");
         Assert.Equal(45f, Camera.main.fieldOfView);
         Run("pinch -3000");
