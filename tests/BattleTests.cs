@@ -18,7 +18,11 @@ public class BattleTests : GameTest
     static Ray CrosshairRay() => Camera.main.ScreenPointToRay(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0));
 
     /// <summary>Where the crosshair's ray is at a unit's mid-height.</summary>
-    static Vector3 Crosshair() => CrosshairRay().GetPoint((4 - CrosshairRay().origin.y) / CrosshairRay().direction.y);
+    static Vector3 Crosshair()
+    {
+        Ray ray = CrosshairRay();
+        return ray.GetPoint((4 - ray.origin.y) / ray.direction.y);
+    }
 
     /// <summary>
     /// Drags the sniper or rocket view until the crosshair's ray hits an enemy: small down-drags
