@@ -51,6 +51,7 @@ public class ButtonSelectCharacter : MonoBehaviour
     }
     private void OnDisable()
     {
+        CancelInvoke("LateEnable");
         CharacterManager.Instance.UnitSelectAction -= Refresh;
     }
     private void SetSelected(bool selected) 

@@ -316,6 +316,7 @@ public class Character : BaseCharacter
             dustEffect = transform.Find("dust").gameObject.GetComponent<ParticleSystem>();
         }
 
+        animators = GetComponentsInChildren<Animator>();
         if (wizard)
         {
             StartCoroutine(spawnSkeletons());
@@ -731,6 +732,7 @@ public class Character : BaseCharacter
         PlayAnimation(IDLE);
 
         agent.isStopped = true;
+        _action = ActionNoAction;
     }
 
     void RecieveCommandDefense()
@@ -745,8 +747,8 @@ public class Character : BaseCharacter
     void OnDefenseStart()
     {
         // Each axis gets a uniform offset in [-defenseRange/2, defenseRange/2], which is -25 to 25
-        // for 50. The offset is added to the current defensePos rather than to a fresh base, so
-        // every defence command moves the point again.
+        // for 50, around the defence position of the unit's own castle.
+        defensePos = (IsEnemy() ? EnemyCastleVisuals.Instance.DefensePosOpponent : PlayerCastleVisuals.Instance.DefensePosPlayer).position;
         defensePos.x += (defenseRange * 0.5f) - (Random.value * defenseRange);
         defensePos.z += (defenseRange * 0.5f) - (Random.value * defenseRange);
         SetIsAttacking(false);
@@ -999,6 +1001,7 @@ public class Character : BaseCharacter
     {
         // The float Random.Range includes both ends, so the defaults give a camp of 1 to 10 s.
         _maxCampTimeCurrent = Random.Range(_minCampTime, _maxCampTime);
+        _campTimer = 0;
         _action = ActionCamping;
         agent.isStopped = true;
         if (_canCrouch)

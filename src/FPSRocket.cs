@@ -22,6 +22,7 @@ public class FPSRocket : MonoBehaviour
         if (transform.position.y < 3.3f)
         {
             Explode();
+            return;
         }
 
         Ray ray;

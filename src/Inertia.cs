@@ -180,7 +180,7 @@ public class Inertia : MonoBehaviour {
                 }
 
                 if (newPos.x < _maxXPos.position.x) {
-                    if (newPos.x > _minZPos.position.x) {
+                    if (newPos.x > _minXPos.position.x) {
                         refObject.Translate(-speed.x, speed.y * 10f * Time.deltaTime, speed.y * 10f * Time.deltaTime);
                     }
                 }
@@ -219,7 +219,7 @@ public class Inertia : MonoBehaviour {
                 }
 
                 float t = Time.deltaTime * lerpSpeed;
-                speed = Vector3.Lerp(speed, Vector3.zero, Time.deltaTime);
+                speed = Vector3.Lerp(speed, Vector3.zero, t);
             }
 
             if (Time.timeSinceLevelLoad < GameModel.FPSModeStartTime + 0.2f) {
@@ -306,7 +306,7 @@ public class Inertia : MonoBehaviour {
                     transform.position = new Vector3(transform.position.x, transform.position.y, _minZPos.position.z);
                 }
 
-                if (transform.position.z > _maxZPos.position.x && speed.z < 0f) {
+                if (transform.position.z > _maxZPos.position.z && speed.z < 0f) {
                     speed.z = 0f;
                     avgSpeed = Vector3.zero;
                     transform.position = new Vector3(transform.position.x, transform.position.y, _maxZPos.position.z);

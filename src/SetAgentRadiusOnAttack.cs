@@ -36,6 +36,7 @@ public class SetAgentRadiusOnAttack : MonoBehaviour {
 
 	private void StartActionIdle()
 	{
+		CancelInvoke("SetRadiusAttack");
 		_agent.radius = _radiusNormal;
 		_action = ActionIdle;
 	}

@@ -66,6 +66,19 @@ public class TurretCharacter : BaseCharacter
 
     public override void OnDisableBaseCharacter()
     {
+        if (IsEnemy())
+        {
+            GameModel.OnOpponentAttackStart -= RecieveCommandAttack;
+            GameModel.OnOpponentDefenseStart -= RecieveCommandDefense;
+            GameModel.OnOpponentIdleStart -= RecieveCommandIdle;
+        }
+        else
+        {
+            GameModel.OnPlayerAttackStart -= RecieveCommandAttack;
+            GameModel.OnPlayerDefenseStart -= RecieveCommandDefense;
+            GameModel.OnPlayerIdleStart -= RecieveCommandIdle;
+            GameModel.OnPlayerWin -= OnPlayerWin;
+        }
     }
 
     public override void OnUpdate ()

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Player.GameScene;
 
 public class BattleTests : GameTest
 {
@@ -130,7 +131,11 @@ public class BattleTests : GameTest
     {
         StartGame(20);
         Battle((-20, 0));
+        Until(() => GameModel.PlayerTroops.Count == 0, 20);
+        Run("wait 0.1");
+        var idle = GameModel.EnemyAllUnits.Where(e => e.GetComponent<Character>() != null).ToDictionary(e => e, e => e.transform.position);
         Until(() => Panel("YouLostUI").activeSelf, 20);
+        foreach (var e in idle.Where(e => e.Key != null)) Assert.Equal(e.Value, e.Key.transform.position); // the enemies obey the idle order
         Assert.Empty(GameModel.PlayerTroops);
         Assert.NotEmpty(GameModel.EnemyTroops);
         Assert.Equal(20, PlayerPrefs.GetInt("LEVEL"));
@@ -232,6 +237,54 @@ public class BattleTests : GameTest
         Run("wait 0.1");
         Assert.True(target.lives < 1);
         Assert.DoesNotContain(enemy, GameModel.EnemyAllUnits);
+
+        // a rocket that drops low just before a wall explodes once
+        GameObject.Find("Explosion2(Clone)").name = "FirstExplosion";
+        Obj("Wall", null, new Vector3(0, 3, 101.3f)).AddComponent<BoxCollider>();
+        UnityEngine.Object.Instantiate(Player.Prefabs.Rocket, new Vector3(0, 3, 100), Quaternion.identity);
+        Run("wait 0.02");
+        GameObject.Find("Explosion2(Clone)").name = "SecondExplosion";
+        Assert.Null(GameObject.Find("Explosion2(Clone)"));
+    }
+
+    [Fact]
+    public void UnitCampsBehindCoverForTheWholeCampTimeEachTime()
+    {
+        StartGame();
+        CrouchCover cover = Obj("Cover", null, new Vector3(0, 3, 60)).AddComponent<CrouchCover>();
+        cover.CoverPointsToAssign = new[] { Obj("L", cover.transform, new Vector3(-2, 0, 0)).transform, Obj("R", cover.transform, new Vector3(2, 0, 0)).transform };
+        Set(cover, "_assignLRPointsAtStart", true);
+        GameModel.AddEnemyTroop(Obj("Target", null, new Vector3(40, 3, 60)).transform);
+        Character unit = GameFactory.CreateGameObject("Units/TerrorMelee", new Vector3(-6, 3, 60)).GetComponent<Character>();
+        Set(unit, "_minCampTime", 1f);
+        Set(unit, "_maxCampTime", 1f);
+        Run("wait 0.2");
+        for (int camp = 0; camp < 2; camp++)
+        {
+            Set(unit, "_campCooldown", -1f);
+            unit.StartRunToOpponent();
+            Until(() => unit.agent.isStopped, 2);
+            Run("wait 0.8");
+            Assert.True(unit.agent.isStopped, "camp " + camp);
+            Until(() => !unit.agent.isStopped, 1);
+        }
+    }
+
+    [Fact]
+    public void WizardSummonsSkeletonsOfItsSide()
+    {
+        StartGame();
+        Character wizard = GameFactory.CreateGameObject("Units/Wizard", new Vector3(0, 3, 60)).GetComponent<Character>();
+        wizard.gameObject.AddComponent<Animator>();
+        wizard.wizard = true;
+        wizard.skeleton = (GameObject)Resources.Load("Units/TerrorMelee");
+        wizard.skeletonAmount = 2;
+        wizard.newSkeletonsWaitTime = 10;
+        wizard.spawnEffect = Obj("SpawnEffect", wizard.transform).AddComponent<ParticleSystem>();
+        Set(wizard, "_skeletonSpawnPos", Obj("SpawnPos", wizard.transform, new Vector3(0, 0, 2)).transform);
+        Run("wait 3");
+        Assert.Equal(2, GameModel.PlayerTroops.Count);
+        Assert.All(GameModel.PlayerTroops, s => Assert.StartsWith("TerrorMelee", s.name));
     }
 
     [Fact]

@@ -203,6 +203,7 @@ namespace UnityEngine
             }
             s_invokes.Add(new InvokeEntry { target = b, method = method, due = Time.s_time + Math.Max(0f, time), rate = rate, seq = s_invokeSeq++ });
         }
+        internal static void CancelInvoke(MonoBehaviour b, string method) => s_invokes.RemoveAll(e => e.target == (object)b && e.method == method);
 
         static void RunInvokes()
         {
