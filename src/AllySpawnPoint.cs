@@ -102,8 +102,8 @@ public class AllySpawnPoint : MonoBehaviour
         var inst = Instantiate(template, tempPos , this.transform.rotation) as GameObject;
         var tempChar = inst.GetComponent<Character>();
         tempChar.SetIsAlly();
-        inst.gameObject.name = "Ally" + _unitType.ToString() + GameModel.AllyAllUnits.Count;
-        inst.gameObject.tag = "Ally";
+        inst.name = "Ally" + _unitType.ToString() + GameModel.AllyAllUnits.Count;
+        inst.tag = "Ally";
         
         GameModel.AddAllyTroop(inst.transform);
         _unitsSpawnedCount += 1;

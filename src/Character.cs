@@ -1592,13 +1592,13 @@ public class Character : BaseCharacter
         if (DEATH == string.Empty)
         {
             // just kill it with no animation
-            Destroy(base.gameObject);
+            Destroy(gameObject);
         }
         else
         {
             agent.Stop();
             _animation.Play(DEATH);
-            base.gameObject.AddComponent<DestroyAfterTime>();
+            gameObject.AddComponent<DestroyAfterTime>();
             Destroy(this);
         }
     }
@@ -1627,13 +1627,13 @@ public class Character : BaseCharacter
         if (DEATH == string.Empty)
         {
             // just kill it with no animation
-            Destroy(base.gameObject);
+            Destroy(gameObject);
         }
         else
         {
             agent.Stop();
             _animation.Play(DEATH);
-            base.gameObject.AddComponent<DestroyAfterTime>();
+            gameObject.AddComponent<DestroyAfterTime>();
             Destroy(this);
         }
     }

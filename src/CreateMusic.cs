@@ -15,7 +15,7 @@ public class CreateMusic : MonoBehaviour {
             objNew.transform.parent = this.transform;
             objNew.transform.localPosition = Vector3.zero;
             // The name must stay "Music" for the lookup above to find it later.
-            objNew.gameObject.name = "Music";
+            objNew.name = "Music";
         }
         else
         {

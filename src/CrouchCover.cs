@@ -46,7 +46,7 @@ public class CrouchCover : MonoBehaviour
         {
             // A supplicant at lower x than the cover gets L points, which are those at or below
             // the cover's x when assigned at start: the supplicant's own side.
-            if (transform.position.x > supplicant.transform.position.x)
+            if (transform.position.x > supplicant.position.x)
             {
                 selectedPoint = CoverPointsL[0];
                 for (int i = 0; i < CoverPointsL.Length; i++)
@@ -60,7 +60,7 @@ public class CrouchCover : MonoBehaviour
                     }
                 }
             }
-            else if (transform.position.x < supplicant.transform.position.x)
+            else if (transform.position.x < supplicant.position.x)
             {
                 selectedPoint = CoverPointsR[0];
                 for (int i = 0; i < CoverPointsR.Length; i++)
@@ -79,7 +79,7 @@ public class CrouchCover : MonoBehaviour
         {
             // With no free slots, a random spot 2–3 units along x toward the supplicant and 2–4
             // units along +z is returned.
-            if (transform.position.x > supplicant.transform.position.x)
+            if (transform.position.x > supplicant.position.x)
             {
                 defaultPos = transform.position;
                 defaultPos.x -= 2 + 1 * Random.value;

@@ -110,7 +110,7 @@ public class EnemySpawnPoint : MonoBehaviour
         var tempChar = inst.GetComponent<BaseCharacter>();
         tempChar.SetIsEnemy();
         
-        inst.gameObject.name = "Enemy" + _unitType.ToString() + GameModel.EnemyTroops.Count;
+        inst.name = "Enemy" + _unitType.ToString() + GameModel.EnemyTroops.Count;
         var colorProps = inst.GetComponent<UnitColors>();
         if (colorProps != null)
         {

@@ -178,7 +178,7 @@ public class GameController : MonoBehaviour
         // after spawning aren't read as a win.
         if (_gameTime > 1)
         {
-            _game1secPassed = this;
+            _game1secPassed = true;
 
             // && binds tighter than ||, so the V shortcut only forces a win inside the editor.
             if (GameModel.EnemyTroops.Count == 0 || Application.isEditor && Input.GetKeyDown(KeyCode.V))

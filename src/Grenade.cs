@@ -78,7 +78,7 @@ public class Grenade : MonoBehaviour {
                     // 2.25x player grenade takes 20.1 × 2.25 ≈ 45.2.
                     if (Vector3.Distance(transform.position, go.transform.position) < 12f) {
                         if (go != null) {
-                            BaseCharacter baseCharacter = go.gameObject.GetComponent<BaseCharacter>();
+                            BaseCharacter baseCharacter = go.GetComponent<BaseCharacter>();
                             if (baseCharacter != null) {
                                 if (IsEnemy) {
                                     if (baseCharacter.IsTank) {

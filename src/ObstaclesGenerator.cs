@@ -37,7 +37,7 @@ public class ObstaclesGenerator : MonoBehaviour
 	void Awake ()
 	{
 		// This object survives scene loads, so a layout is kept until the level number changes.
-		GameObject.DontDestroyOnLoad (transform.gameObject);
+		GameObject.DontDestroyOnLoad (gameObject);
 	}
 
 	public void Init ()

@@ -23,7 +23,7 @@ public class ResourceBucketVisuals : MonoBehaviour {
 	/// percent is a 0 to 1 fraction clamped by Lerp; 0.5 gives the midpoint of both ranges.
 	/// </summary>
 	public void SetFillPercent(float percent){
-		_fill.transform.localPosition = Vector3.Lerp(_posEmpty, _posFull, percent);
-		_fill.transform.localScale = Vector3.Lerp(_scaleEmpty, _scaleFull, percent);
+		_fill.localPosition = Vector3.Lerp(_posEmpty, _posFull, percent);
+		_fill.localScale = Vector3.Lerp(_scaleEmpty, _scaleFull, percent);
 	}
 }

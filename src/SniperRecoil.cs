@@ -25,14 +25,14 @@ public class SniperRecoil : MonoBehaviour {
     }
 
     private void StartActionGoUp() {
-        _action = new System.Action(ActionGoUp);
+        _action = ActionGoUp;
         AddedHeight = 0;
         _timer = 0;
         _speedMultiplier = 2.0f;
     }
 
     private void StartActionGoDown() {
-        _action = new System.Action(ActionGoDown);
+        _action = ActionGoDown;
 
         AddedHeight = 0;
         _timer = 0;
@@ -62,7 +62,7 @@ public class SniperRecoil : MonoBehaviour {
     }
 
     private void StartActionNoAction() {
-        _action = new System.Action(ActionNoAction);
+        _action = ActionNoAction;
 
         _timer = 0;
         AddedHeight = 0;

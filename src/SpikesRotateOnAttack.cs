@@ -31,11 +31,11 @@ public class SpikesRotateOnAttack : MonoBehaviour {
 	}
 
     private void StartActionRotate() {
-        _action = new System.Action(ActionRotate);
+        _action = ActionRotate;
     }
 
     private void StartActionIdle() {
-        _action = new System.Action(ActionIdle);
+        _action = ActionIdle;
     }
 
     private void ActionRotate() {

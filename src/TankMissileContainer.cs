@@ -31,7 +31,7 @@ public class TankMissileContainer : MonoBehaviour {
     }
 
     private void StartActionMissileReady() {
-        _action = new System.Action(ActionMissileReady);
+        _action = ActionMissileReady;
         _stationaryMissileRenderer.enabled = true;
     }
 
@@ -55,10 +55,10 @@ public class TankMissileContainer : MonoBehaviour {
     public void LaunchMissileCommand(GameObject sender, Transform targetTransform) {
         // Delegates compare equal when target and method match, so this holds only in the ready
         // state. Commands during reload are ignored.
-        if (_action == new System.Action(ActionMissileReady)) {
+        if (_action == ActionMissileReady) {
             _stationaryMissileRenderer.enabled = false;
             _timer = 0;
-            _action = new System.Action(ActionMissileEmpty);
+            _action = ActionMissileEmpty;
 
             _firingParticles.SetActive(true);
 

@@ -22,7 +22,7 @@ public class UnitsSelectUI : MonoBehaviour
         {
             if (GameModel.Level >= _unitUnlockLevel[i])
             {
-                _unitsButtons[i].gameObject.SetActive(true);
+                _unitsButtons[i].SetActive(true);
             } else
             {
                 // Locked buttons lose their Button component, so they can no longer be clicked.
@@ -47,7 +47,7 @@ public class UnitsSelectUI : MonoBehaviour
     {
         for (int i =0; i < _unitsSelect.Length; i++)
         {
-            _unitsSelect[i].gameObject.SetActive(false);
+            _unitsSelect[i].SetActive(false);
         }
     }
 }
