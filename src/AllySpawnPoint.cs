@@ -99,7 +99,7 @@ public class AllySpawnPoint : MonoBehaviour
         // Each spawn from the same point shifts 3 units along x, so the third lands at +6.
         tempPos.x += _unitsSpawnedCount * 3;
         
-        var inst = Instantiate(template, tempPos , this.transform.rotation) as GameObject;
+        var inst = Instantiate(template, tempPos , this.transform.rotation);
         var tempChar = inst.GetComponent<Character>();
         tempChar.SetIsAlly();
         inst.name = "Ally" + _unitType.ToString() + GameModel.AllyAllUnits.Count;

@@ -1553,7 +1553,7 @@ public class Character : BaseCharacter
             // Ragdolls are spawned only within 70 units of the camera centre.
             if (Vector3.Distance(transform.position, GameController.Instance.CameraCenter.transform.position) < 70)
             {
-                GameObject ragdoll = Instantiate(_ragdollPrefab, transform.position, transform.rotation) as GameObject;
+                GameObject ragdoll = Instantiate(_ragdollPrefab, transform.position, transform.rotation);
                 if (_grenadeDeath)
                 {
                     RagdollController rc = ragdoll.GetComponent<RagdollController>();
@@ -1842,7 +1842,7 @@ public class Character : BaseCharacter
     void spawnSkeleton()
     {
         Vector3 offset = _skeletonSpawnPos.position;  
-        GameObject newSkeleton = (GameObject)Instantiate(skeleton, offset, Quaternion.identity);
+        GameObject newSkeleton = Instantiate(skeleton, offset, Quaternion.identity);
         float s = 1.7f;
         newSkeleton.transform.localScale = new Vector3(s, s, s);
 

@@ -15,7 +15,7 @@ public class CreateCliffsPrefab : MonoBehaviour
         // An empty prefab array makes the index lookup below throw.
         int randInd = Random.Range(0, _prefabs.Length);
 
-        GameObject go = (GameObject) Instantiate(_prefabs[randInd], this.transform.position, Quaternion.identity);
+        GameObject go = Instantiate(_prefabs[randInd], this.transform.position, Quaternion.identity);
         go.transform.parent = this.transform;
 
         // Rotation and scale are reset after parenting so the child takes this object's

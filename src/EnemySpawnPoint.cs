@@ -106,7 +106,7 @@ public class EnemySpawnPoint : MonoBehaviour
 
         // A missing prefab skips the spawn without advancing the x offset.
         if (template == null) return;
-        var inst = Instantiate(template, tempPos , this.transform.rotation) as GameObject;
+        var inst = Instantiate(template, tempPos , this.transform.rotation);
         var tempChar = inst.GetComponent<BaseCharacter>();
         tempChar.SetIsEnemy();
         

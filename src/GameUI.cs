@@ -74,8 +74,8 @@ public class GameUI : MonoBehaviour {
         // shows as month 1, day 11, year 2071.
         _levelText.text = "Level " + (GameModel.Level + 1);
         int numOfDays = GameModel.Level * 4;
-        // Integer division happens before the cast, so this holds whole 365-day years.
-        int month = Mathf.RoundToInt((float)(numOfDays / 365));
+        // Integer division, so this holds whole 365-day years.
+        int month = Mathf.RoundToInt(numOfDays / 365);
         string years = (2070 + month).ToString();
         // A remainder of 0 to 59 days maps to month 1 after clamping. Level 0 therefore shows
         // month 1, day 1, year 2070.

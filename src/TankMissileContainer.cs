@@ -64,7 +64,7 @@ public class TankMissileContainer : MonoBehaviour {
 
             // Under this transform, zero local angles give it the container's rotation.
             // Unparenting afterwards keeps that world pose and frees it from the tank.
-            GameObject missile = Instantiate(_missilePrefab, transform) as GameObject;
+            GameObject missile = Instantiate(_missilePrefab, transform);
             missile.transform.parent = transform;
             missile.transform.position = _launchPoint.position;
             missile.transform.localEulerAngles = Vector3.zero;

@@ -222,7 +222,7 @@ public class TurretCharacter : BaseCharacter
         {
             GameModel.RegisterPlayerTroopDeath(this.transform);
         }
-        var temp = Instantiate(DestoyedPrefab, transform.position, transform.rotation) as GameObject;
+        var temp = Instantiate(DestoyedPrefab, transform.position, transform.rotation);
         var tempFX = GameFactory.CreateGameObject("Game/Explosion4", transform.position, Quaternion.identity);
         Destroy(gameObject);
     }

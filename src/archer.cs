@@ -68,7 +68,7 @@ public class archer : MonoBehaviour
             return null;
         }
         Vector3 start = _shootPoint != null ? _shootPoint.position : transform.position + Vector3.up * 3;
-        GameObject shot = Instantiate(prefab, start, Quaternion.identity) as GameObject;
+        GameObject shot = Instantiate(prefab, start, Quaternion.identity);
         Rigidbody body = shot.GetComponent<Rigidbody>();
         body.velocity = (_character.currentTarget.position - start) / _flightTime - Physics.gravity * (0.5f * _flightTime);
         return body;
