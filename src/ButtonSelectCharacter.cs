@@ -119,7 +119,7 @@ public class ButtonSelectCharacter : MonoBehaviour
         {
             // The shown price is the manager price ×2.5, truncated; a price of 13 gives 32.5,
             // shown as "32".
-            _priceText.text = ((int)( CharacterManager.Instance.GetUnitPrice(index)*2.5f)).ToString();
+            _priceText.text = ((int)( CharacterManager.Instance.GetUnitPrice(index)*GameModel.GoldFakeMultiplier)).ToString();
         }
        
         Refresh();

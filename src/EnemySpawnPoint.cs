@@ -88,7 +88,7 @@ public class EnemySpawnPoint : MonoBehaviour
         // roll before the first re-roll.
         _unitType = UnitsRegistry.GetRandomUnit();
         // Cap on enemy troops. Above 90 the spawn point removes itself.
-        if (GameModel.EnemyTroops.Count > 90)
+        if (GameModel.EnemyTroops.Count > GameModel.MaxEnemyUnits)
         {
             Destroy(gameObject);
             return;

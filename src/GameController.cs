@@ -313,7 +313,7 @@ public class GameController : MonoBehaviour
             int levelIndex = GameModel.Level;
 
             // From level 22 on, the enemy army is 23 (1/2), 24 (1/4), 25 (1/8) or 22 (1/8).
-            if (levelIndex >= 22)
+            if (levelIndex >= GameModel.MaxLevel)
             {
                 levelIndex = 22;
 

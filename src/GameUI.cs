@@ -152,7 +152,7 @@ public class GameUI : MonoBehaviour {
 
     public void UpdateGold() {
         // The shown gold is 2.5 times the model value, truncated. Gold 3 shows as 7.
-        _goldText.text = ((int)(GameModel.Gold * 2.5f)).ToString();
+        _goldText.text = ((int)(GameModel.Gold * GameModel.GoldFakeMultiplier)).ToString();
     }
 
     public void SetBattleUI() {
