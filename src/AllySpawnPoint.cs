@@ -34,10 +34,9 @@ public class AllySpawnPoint : MonoBehaviour
         {
             if (GameModel.Level > 40)
             {
-                var tempVal = Random.value;
                 // The extra chance shrinks with level: level 41 needs a roll above 0.123, about
                 // 88%.
-                if (tempVal > GameModel.Level * 0.003f)
+                if (Random.value > GameModel.Level * 0.003f)
                 {
                     Invoke("SpawnUnit", Random.value * 0.1f);
                     Debug.Log("SpawnAdditionalUnit");
@@ -45,9 +44,8 @@ public class AllySpawnPoint : MonoBehaviour
             }
             if (GameModel.Level > 60)
             {
-                var tempVal = Random.value;
                 // At level 61 the threshold is 0.061, about 94% per roll.
-                if (tempVal > GameModel.Level * 0.001f)
+                if (Random.value > GameModel.Level * 0.001f)
                 {
                     Invoke("SpawnUnit", Random.value * 0.1f);
                     Debug.Log("SpawnAdditionalUnit");
@@ -55,8 +53,7 @@ public class AllySpawnPoint : MonoBehaviour
             }
             if (GameModel.Level > 60)
             {
-                var tempVal = Random.value;
-                if (tempVal > GameModel.Level * 0.001f)
+                if (Random.value > GameModel.Level * 0.001f)
                 {
                     Invoke("SpawnUnit", Random.value * 0.1f);
                     Debug.Log("SpawnAdditionalUnit");
@@ -100,8 +97,7 @@ public class AllySpawnPoint : MonoBehaviour
         tempPos.x += _unitsSpawnedCount * 3;
         
         var inst = Instantiate(template, tempPos , this.transform.rotation);
-        var tempChar = inst.GetComponent<Character>();
-        tempChar.SetIsAlly();
+        inst.GetComponent<Character>().SetIsAlly();
         inst.name = "Ally" + _unitType.ToString() + GameModel.AllyAllUnits.Count;
         inst.tag = "Ally";
         

@@ -100,9 +100,9 @@ public class Arrow : MonoBehaviour
 			// after the shot is destroyed.
 			_detachableParticles.transform.parent = null;
 		    _detachableParticles.AddComponent<DestroyAfterTime>();
-            var emissionComponent = _detachableParticles.GetComponentsInChildren<ParticleSystem>();
+            var particleSystems = _detachableParticles.GetComponentsInChildren<ParticleSystem>();
 		    
-		    foreach (var particleSystem in emissionComponent)
+		    foreach (var particleSystem in particleSystems)
 		    {
 		        var emission = particleSystem.emission;
 		        emission.enabled = false;
@@ -129,7 +129,7 @@ public class Arrow : MonoBehaviour
     private void CauseSplashDamage()
 	{
         if (!_splashDamage) return;
-        var tempList = IsEnemy ? GameModel.PlayerAllUnits : GameModel.EnemyAllUnits;
+        var targets = IsEnemy ? GameModel.PlayerAllUnits : GameModel.EnemyAllUnits;
 
         var baseDamage = _baseDamage;
         // With fewer player troops than MinTroopsCountA and MinTroopsCountB, enemy shots do 0.25
@@ -159,7 +159,7 @@ public class Arrow : MonoBehaviour
             }
         }
 		
-        foreach (var unit in tempList)
+        foreach (var unit in targets)
         {
             if (Vector3.Distance(transform.position, unit.transform.position) < _splashDamageRadius)
             {

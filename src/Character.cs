@@ -82,7 +82,7 @@ public class Character : BaseCharacter
     private float _particlesDelay = 0.3f;
     [SerializeField]
     GameObjectUnitDamageFactorDictionary _unitDamageFactors = SerializableDictionary<UnitTypes, float>.New<GameObjectUnitDamageFactorDictionary>();
-    Dictionary<UnitTypes, float> stringIntegers
+    Dictionary<UnitTypes, float> unitDamageFactors
     {
         get
         {
@@ -1513,9 +1513,9 @@ public class Character : BaseCharacter
         // Blood appears at a random blood point if any are set, otherwise 2 units above the feet.
         if (_bloodPoints.Length > 0)
         {
-            int _rndBloodPoint = Random.Range(0, _bloodPoints.Length);
+            int bloodPointIndex = Random.Range(0, _bloodPoints.Length);
 
-            bloodPos = _bloodPoints[_rndBloodPoint].position;
+            bloodPos = _bloodPoints[bloodPointIndex].position;
         }
 
         if (_useBlood)
@@ -1708,19 +1708,19 @@ public class Character : BaseCharacter
         float distance = Mathf.Infinity;
 
         List<CrouchCover> coverList = GameModel.CrouchCoverList;
-        foreach (CrouchCover go in coverList)
+        foreach (CrouchCover cover in coverList)
         {
-            if (go != null && Vector3.Distance(transform.position, go.transform.position) < distance)
+            if (cover != null && Vector3.Distance(transform.position, cover.transform.position) < distance)
             {
-                if (go != null)
+                if (cover != null)
                 {
-                    distance = Vector3.Distance(transform.position, go.transform.position);
+                    distance = Vector3.Distance(transform.position, cover.transform.position);
                     // The nearer cover is adopted only while there is no current cover or the unit
                     // is more than 2 units from it. Once within 2 units of its cover the unit
                     // keeps it, and _distCover is not updated.
                     if (_currentCrouchCover == null || (_currentCrouchCover != null && Vector3.Distance(transform.position, _currentCrouchCover.transform.position) > 2))
                     {
-                        _currentCrouchCover = go;
+                        _currentCrouchCover = cover;
                         _distCover = distance;
                     }
                 }
@@ -1841,8 +1841,7 @@ public class Character : BaseCharacter
 
     void spawnSkeleton()
     {
-        Vector3 offset = _skeletonSpawnPos.position;  
-        GameObject newSkeleton = Instantiate(skeleton, offset, Quaternion.identity);
+        GameObject newSkeleton = Instantiate(skeleton, _skeletonSpawnPos.position, Quaternion.identity);
         float s = 1.7f;
         newSkeleton.transform.localScale = new Vector3(s, s, s);
 

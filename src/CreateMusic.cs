@@ -6,22 +6,22 @@ public class CreateMusic : MonoBehaviour {
 	void Start () {
         // Reuses a "Music" object that already exists, so music keeps playing across scenes
         // instead of being duplicated.
-        GameObject objNew = GameObject.Find("Music");
-        Debug.Log("music == null = " + (objNew == null));
+        GameObject music = GameObject.Find("Music");
+        Debug.Log("music == null = " + (music == null));
 
-        if (objNew == null)
+        if (music == null)
         {
-            objNew = GameFactory.CreateGameObject("Music/Music", transform.position, Quaternion.identity);
-            objNew.transform.parent = this.transform;
-            objNew.transform.localPosition = Vector3.zero;
+            music = GameFactory.CreateGameObject("Music/Music", transform.position, Quaternion.identity);
+            music.transform.parent = this.transform;
+            music.transform.localPosition = Vector3.zero;
             // The name must stay "Music" for the lookup above to find it later.
-            objNew.name = "Music";
+            music.name = "Music";
         }
         else
         {
             // The existing music object is re-parented under this object and centred on it.
-            objNew.transform.parent = this.transform;
-            objNew.transform.localPosition = Vector3.zero;
+            music.transform.parent = this.transform;
+            music.transform.localPosition = Vector3.zero;
         }
 	}
 	

@@ -36,7 +36,6 @@ public class CrouchCover : MonoBehaviour
     {
         Transform selectedPoint = CoverPointsL[0];
 
-        int index = -1;
 
 
         Vector3 defaultPos = selectedPoint.position;

@@ -34,18 +34,16 @@ public class EnemySpawnPoint : MonoBehaviour
             if (GameModel.Level > 6)
             {
                 _second = true;
-                var tempVal = Random.value;
                 // At level 7 this needs a roll above 0.539, about 46%. From level 13 on the
                 // threshold is at least 1, so this extra never spawns.
-                if (tempVal > GameModel.Level * 0.077f  )
+                if (Random.value > GameModel.Level * 0.077f  )
                 {
                     Invoke("SpawnUnit", Random.value * 0.1f);
                 }
             }
             if (GameModel.Level > 10)
             {
-                var tempVal = Random.value;
-                if (tempVal > GameModel.Level * 0.007f )
+                if (Random.value > GameModel.Level * 0.007f )
                 {
                     Invoke("SpawnUnit", Random.value * 0.1f);
                     Debug.Log("SpawnAdditionalUnit");
@@ -56,8 +54,7 @@ public class EnemySpawnPoint : MonoBehaviour
             }
             if (GameModel.Level > 35)
             {
-                var tempVal = Random.value;
-                if (tempVal > GameModel.Level * 0.007f)
+                if (Random.value > GameModel.Level * 0.007f)
                 {
                     Invoke("SpawnUnit", Random.value * 0.1f);
                     Debug.Log("SpawnAdditionalUnit");
@@ -68,8 +65,7 @@ public class EnemySpawnPoint : MonoBehaviour
             }
             if (GameModel.Level > 60)
             {
-                var tempVal = Random.value;
-                if (tempVal > GameModel.Level * 0.007f )
+                if (Random.value > GameModel.Level * 0.007f )
                 {
                     Invoke("SpawnUnit", Random.value * 0.1f);
                 }
@@ -107,8 +103,7 @@ public class EnemySpawnPoint : MonoBehaviour
         // A missing prefab skips the spawn without advancing the x offset.
         if (template == null) return;
         var inst = Instantiate(template, tempPos , this.transform.rotation);
-        var tempChar = inst.GetComponent<BaseCharacter>();
-        tempChar.SetIsEnemy();
+        inst.GetComponent<BaseCharacter>().SetIsEnemy();
         
         inst.name = "Enemy" + _unitType.ToString() + GameModel.EnemyTroops.Count;
         var colorProps = inst.GetComponent<UnitColors>();

@@ -60,7 +60,6 @@ public class FPSRocket : MonoBehaviour
 
 
         List<GameObject> allUnits = GameModel.EnemyAllUnits;
-        float minDistance = Mathf.Infinity;
         foreach (var unit in allUnits)
         {
             Vector3 pos = transform.position;
@@ -71,33 +70,33 @@ public class FPSRocket : MonoBehaviour
             if (unit != null && Vector3.Distance(pos, unit.transform.position) < 15 && unit != null)
             {
 
-                Character charA = unit.GetComponent<Character>();
+                Character character = unit.GetComponent<Character>();
 
-                if (charA != null)
+                if (character != null)
                 {
                     Vector3 touchPoint = transform.position;
-                    touchPoint.x = charA.transform.position.x;
-                    touchPoint.z = charA.transform.position.z;
+                    touchPoint.x = character.transform.position.x;
+                    touchPoint.z = character.transform.position.z;
 
                     // Integer Random.Range excludes the max: 50–149 damage, plus 20–49 more within
                     // 2 of the healthbar.
-                    charA.lives -= Random.Range(50, 150);
-                    if (Vector3.Distance(transform.position, charA.healthbar.transform.position) < 2)
+                    character.lives -= Random.Range(50, 150);
+                    if (Vector3.Distance(transform.position, character.healthbar.transform.position) < 2)
                     {
-                        charA.lives -= Random.Range(20, 50);
+                        character.lives -= Random.Range(20, 50);
                     }
 
-                    GameObject g;
-                    if (charA.BloodPrefab != null)
+                    GameObject blood;
+                    if (character.BloodPrefab != null)
                     {
-                        g = Instantiate(charA.BloodPrefab, touchPoint, Quaternion.identity);
+                        blood = Instantiate(character.BloodPrefab, touchPoint, Quaternion.identity);
                     }
                     else
                     {
-                        g = GameFactory.CreateGameObject("Game/BloodRedDarker", touchPoint, Quaternion.identity);
+                        blood = GameFactory.CreateGameObject("Game/BloodRedDarker", touchPoint, Quaternion.identity);
                     }
 
-                    g.transform.eulerAngles = new Vector3(-90, 0, 0);
+                    blood.transform.eulerAngles = new Vector3(-90, 0, 0);
                 }
             }
         }

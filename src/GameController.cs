@@ -205,14 +205,14 @@ public class GameController : MonoBehaviour
                 // Buckets by tens: level 37 gives 3 and logs "30".
                 int category = (int)(GameModel.Level * 0.1f);
 
-                string s = "OLD";
+                string features = "OLD";
 
                 if (GameModel.AddedFeatures)
                 {
-                    s = "NEW";
+                    features = "NEW";
                 }
 
-                AnalyticsIntegration.LogEvent("Level_By10 " + s + " " + category + "0");
+                AnalyticsIntegration.LogEvent("Level_By10 " + features + " " + category + "0");
 
                 _action = ActionGameWin;
             }
@@ -288,9 +288,9 @@ public class GameController : MonoBehaviour
         // Walks backwards because entries are removed inside the loop.
         for (int i = GameModel.PlayerTroops.Count - 1; i >= 0; i--)
         {
-            GameObject a = GameModel.PlayerTroops[i].gameObject;
-            GameModel.RegisterPlayerTroopDeath(a.transform);
-            Destroy(a);
+            GameObject troop = GameModel.PlayerTroops[i].gameObject;
+            GameModel.RegisterPlayerTroopDeath(troop.transform);
+            Destroy(troop);
         }
 
         FormationButtonsVisuals.Instance.RestartButtons();
@@ -333,29 +333,29 @@ public class GameController : MonoBehaviour
 
             SetEnemyColors();
 
-            GameObject g = GameFactory.CreateGameObject("EnemyArmies/EnemyArmyLevel" + levelIndex,
+            GameFactory.CreateGameObject("EnemyArmies/EnemyArmyLevel" + levelIndex,
             Vector3.zero);
 
             // Each ally tier needs a higher level and another coin flip. At level 16: army 0 is
             // 1/2, 1 is 1/4, 2 and 3 are 1/8 each.
-            int levelIndex2 = 0;
+            int allyArmyIndex = 0;
             if (GameModel.Level > 6 && UnityEngine.Random.value > 0.5f)
             {
-                levelIndex2 = 1;
+                allyArmyIndex = 1;
 
                 if (GameModel.Level > 10 && UnityEngine.Random.value > 0.5f)
                 {
-                    levelIndex2 = 2;
+                    allyArmyIndex = 2;
 
                     if (GameModel.Level > 15 && UnityEngine.Random.value > 0.5f)
                     {
-                        levelIndex2 = 3;
+                        allyArmyIndex = 3;
                     }
 
                 }
             }
 
-            GameFactory.CreateGameObject("AllyArmies/AllyArmy" + levelIndex2,
+            GameFactory.CreateGameObject("AllyArmies/AllyArmy" + allyArmyIndex,
                          Vector3.zero);
 
 
@@ -376,11 +376,11 @@ public class GameController : MonoBehaviour
 
     public void ReloadLevel()
     {
-        GameObject a = GameObject.Find("Music");
-        if (a != null)
+        GameObject music = GameObject.Find("Music");
+        if (music != null)
         {
-            a.transform.parent = null;
-            DontDestroyOnLoad(a);
+            music.transform.parent = null;
+            DontDestroyOnLoad(music);
         }
         UnityEngine.SceneManagement.SceneManager.LoadScene("Game");
     }

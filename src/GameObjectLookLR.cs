@@ -18,10 +18,10 @@ public class GameObjectLookLR : MonoBehaviour
 		{
 			// Faces the destination by mirroring x scale: 1 when it lies to the left, else -1. The
 			// whole scale is overwritten.
-			bool a = _agent.destination.x < transform.position.x;
+			bool destinationIsLeft = _agent.destination.x < transform.position.x;
 
 			Vector3 s = Vector3.one;
-			if (a)
+			if (destinationIsLeft)
 			{
 				s.x = 1;
 			}

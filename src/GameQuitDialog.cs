@@ -43,10 +43,10 @@ public class GameQuitDialog : MonoBehaviour
         }
     }
 
-    private void alertButtonClickedEvent(string positiveButton)
+    private void alertButtonClickedEvent(string clickedButton)
     {
         // Any button other than Cancel quits, including Ok.
-        if (positiveButton == CANCEL)
+        if (clickedButton == CANCEL)
         {
             _quitDialogActive = false;
         }

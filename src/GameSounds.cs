@@ -132,9 +132,9 @@ public class GameSounds : MonoBehaviour {
     /// Each weapon's shot plays at a random pitch between 0.7 and 1.2, e.g. Random.value 0.4 gives
     /// 0.7 + 0.2 = 0.9, so repeated gunfire doesn't sound identical.
     /// </summary>
-    public void PlayRifleSound(WeaponTypes weaponTypes) {
+    public void PlayRifleSound(WeaponTypes weaponType) {
         // A weapon type with no case here plays no sound.
-        switch (weaponTypes) {
+        switch (weaponType) {
 
             case WeaponTypes.AK47:
                 _AK47Sounds.PlayRandomSound(0.7f + Random.value * 0.5f);

@@ -75,8 +75,8 @@ public class GameUI : MonoBehaviour {
         _levelText.text = "Level " + (GameModel.Level + 1);
         int numOfDays = GameModel.Level * 4;
         // Integer division, so this holds whole 365-day years.
-        int month = Mathf.RoundToInt(numOfDays / 365);
-        string years = (2070 + month).ToString();
+        int yearsInt = Mathf.RoundToInt(numOfDays / 365);
+        string years = (2070 + yearsInt).ToString();
         // A remainder of 0 to 59 days maps to month 1 after clamping. Level 0 therefore shows
         // month 1, day 1, year 2070.
         int monthsInt = Mathf.Clamp(numOfDays % 365 / 30, 1, 12);

@@ -3,7 +3,7 @@ using UnityEngine;
 
 //not nicest code ever, but is working pretty good
 public class HealingBuffController : MonoBehaviour {
-    private float _lastPressTime = 0f;
+    private float _timeSincePress = 0f;
     private float _chargeProgress = 1f;
 
     void Start() {
@@ -26,10 +26,10 @@ public class HealingBuffController : MonoBehaviour {
 
         // This counts the time since the last press. A release only counts as a tap if it comes
         // within 0.2 seconds of the press.
-        _lastPressTime += Time.deltaTime;
+        _timeSincePress += Time.deltaTime;
 
         if (Input.GetMouseButtonDown(0)) {
-            _lastPressTime = 0f;
+            _timeSincePress = 0f;
         }
 
         var mousePosX = Input.mousePosition.x;
@@ -40,10 +40,10 @@ public class HealingBuffController : MonoBehaviour {
 
         // When this is true, the pointer is in the top-right corner (above 80% height, beyond 70%
         // width), and a tap there does not place a healing area.
-        bool shouldCast = mouseYPos > 0.8f && mouseXPos > 0.7f;
+        bool pointerInTopRight = mouseYPos > 0.8f && mouseXPos > 0.7f;
 
-        if (Input.GetMouseButtonUp(0) && _lastPressTime < 0.2f && _chargeProgress > 0.99f && !shouldCast) {
-            _lastPressTime = 0f;
+        if (Input.GetMouseButtonUp(0) && _timeSincePress < 0.2f && _chargeProgress > 0.99f && !pointerInTopRight) {
+            _timeSincePress = 0f;
             _chargeProgress = 0f;
             GameUI.Instance.HealthBarGlow.SetActive(false);
 
@@ -61,7 +61,6 @@ public class HealingBuffController : MonoBehaviour {
                     healingBuff.transform.position = new Vector3(healingBuff.transform.position.x, 3.04f, healingBuff.transform.position.z);
                     
                     List<GameObject> units = GameModel.PlayerAllUnits;
-                    float minDist = Mathf.Infinity;
                     foreach (var go in units) {
                         if (go != null) {
                             if (Vector3.Distance(healingBuff.transform.position, go.transform.position) < 10f) {

@@ -161,8 +161,6 @@ public class Inertia : MonoBehaviour {
                     }
                 }
 
-                float fixedMaxZ = 20f;
-                float fixedMinZ = 60f;
                 // The pitch follows height. With minY 18, height 18 gives 50° and height 23 gives
                 // 10°. Lerp clamps, so heights above 23 stay at 10°.
                 float anglePos = 1f - (((refObject.position.y - minY) / maxY) * 5f);
@@ -196,16 +194,14 @@ public class Inertia : MonoBehaviour {
                 theTouch = Input.GetTouch(0);
                 speed = new Vector3(theTouch.deltaPosition.x, theTouch.deltaPosition.y, 0f);
 
-                float screenWidth = Screen.width;
 
-                var edgeOfBoundary = boundary;
                 // Within 100 units of either x bound, the smoothing restarts from zero so no
                 // built-up inertia carries past the edge.
-                if (transform.position.x < _minXPos.position.x + edgeOfBoundary) {
+                if (transform.position.x < _minXPos.position.x + boundary) {
                     avgSpeed = Vector3.zero;
                 }
 
-                if (transform.position.x > _maxXPos.position.x - edgeOfBoundary) {
+                if (transform.position.x > _maxXPos.position.x - boundary) {
                     avgSpeed = Vector3.zero;
                 }
 
@@ -261,8 +257,6 @@ public class Inertia : MonoBehaviour {
                     }
                 }
 
-                float fixedMaxZ = 10f;
-                float fixedMinZ = 60f;
                 // With minY 17, height 17 gives 50° of pitch and height 22 gives 10°.
                 float anglePos = 1f - (((refObject.position.y - minY) / maxY) * 5f);
 

@@ -54,29 +54,28 @@ public class SniperModeController : MonoBehaviour {
                         bulletHole.transform.position = new Vector3(bulletHole.transform.position.x, 3.04f, bulletHole.transform.position.z);
                     }
                     else {
-                        List<GameObject> zombies = GameModel.EnemyAllUnits;
-                        float minDist = float.PositiveInfinity;
-                        foreach (GameObject zombie in zombies) {
-                            var zombieContactPoint = hit.point;
+                        List<GameObject> enemies = GameModel.EnemyAllUnits;
+                        foreach (GameObject enemy in enemies) {
+                            var contactPoint = hit.point;
                             // With the hit's y zeroed, the 5-unit test below ignores the height of
                             // the hit point.
-                            zombieContactPoint.y = 0;
+                            contactPoint.y = 0;
 
                             // Every enemy within 5 units is damaged, so one shot can hit several.
-                            if (zombie != null && Vector3.Distance(zombieContactPoint, zombie.transform.position) < 5f) {
-                                Character zombieScript = zombie.GetComponent<Character>();
+                            if (enemy != null && Vector3.Distance(contactPoint, enemy.transform.position) < 5f) {
+                                Character enemyCharacter = enemy.GetComponent<Character>();
 
-                                if (zombieScript != null) {
+                                if (enemyCharacter != null) {
                                     var bloodSplashPoint = hit.point;
-                                    bloodSplashPoint.x = zombieScript.transform.position.x;
-                                    bloodSplashPoint.z = zombieScript.transform.position.z;
+                                    bloodSplashPoint.x = enemyCharacter.transform.position.x;
+                                    bloodSplashPoint.z = enemyCharacter.transform.position.z;
                                     // Integer Random.Range excludes the upper bound, so this takes
                                     // 50 to 149. A hit within 2 units of the health bar adds 20 to
                                     // 49, up to 198 in all.
-                                    zombieScript.lives -= Random.Range(50, 150);
+                                    enemyCharacter.lives -= Random.Range(50, 150);
 
-                                    if (Vector3.Distance(hit.point, zombieScript.healthbar.transform.position) < 2.0f) {
-                                        zombieScript.lives -= Random.Range(20, 50);
+                                    if (Vector3.Distance(hit.point, enemyCharacter.healthbar.transform.position) < 2.0f) {
+                                        enemyCharacter.lives -= Random.Range(20, 50);
                                     }
 
                                     GameObject blood = GameFactory.CreateGameObject("Game/BloodRedDarker", bloodSplashPoint, Quaternion.identity);

@@ -68,28 +68,28 @@ public class TerrainVisuals : MonoBehaviour
         GameModel.BackgroundType = BackgroundTypes.Desert;
 
         // The generator is found by name. The rename below lets a later Find locate it again.
-        GameObject existingGenerator = GameObject.Find("ObstaclesGenerator");
+        GameObject generator = GameObject.Find("ObstaclesGenerator");
 
         // An existing generator is reused only when its background matches. Otherwise it is
         // replaced with one built for the current background.
-        if (existingGenerator == null || existingGenerator.GetComponent<ObstacleGeneratorRoot>().BackgroundType != GameModel.BackgroundType)
+        if (generator == null || generator.GetComponent<ObstacleGeneratorRoot>().BackgroundType != GameModel.BackgroundType)
         {
-            if (existingGenerator != null)
+            if (generator != null)
             {
-                Destroy(existingGenerator);
+                Destroy(generator);
             }
             // The prefab path comes from the enum name, e.g. Desert gives
             // "Game/ObstaclesGeneratorDesert".
-            existingGenerator = GameFactory.CreateGameObject("Game/ObstaclesGenerator" + GameModel.BackgroundType.ToString(), Vector3.zero, Quaternion.identity);
+            generator = GameFactory.CreateGameObject("Game/ObstaclesGenerator" + GameModel.BackgroundType.ToString(), Vector3.zero, Quaternion.identity);
 
-            existingGenerator.name = "ObstaclesGenerator";
-            existingGenerator.GetComponent<ObstacleGeneratorRoot>().BackgroundType = GameModel.BackgroundType;
-            existingGenerator.GetComponent<ObstacleGeneratorRoot>().Init();
+            generator.name = "ObstaclesGenerator";
+            generator.GetComponent<ObstacleGeneratorRoot>().BackgroundType = GameModel.BackgroundType;
+            generator.GetComponent<ObstacleGeneratorRoot>().Init();
         }
 
-        if (existingGenerator != null)
+        if (generator != null)
         {
-            existingGenerator.GetComponent<ObstacleGeneratorRoot>().Init();
+            generator.GetComponent<ObstacleGeneratorRoot>().Init();
         }
 
     }

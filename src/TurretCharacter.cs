@@ -222,8 +222,8 @@ public class TurretCharacter : BaseCharacter
         {
             GameModel.RegisterPlayerTroopDeath(this.transform);
         }
-        var temp = Instantiate(DestoyedPrefab, transform.position, transform.rotation);
-        var tempFX = GameFactory.CreateGameObject("Game/Explosion4", transform.position, Quaternion.identity);
+        Instantiate(DestoyedPrefab, transform.position, transform.rotation);
+        GameFactory.CreateGameObject("Game/Explosion4", transform.position, Quaternion.identity);
         Destroy(gameObject);
     }
 
@@ -319,10 +319,10 @@ public class TurretCharacter : BaseCharacter
 
         // The shot is spawned directly at the target and exploded at once, with no projectile
         // flight. currentTarget is non-null here because the caller checked it.
-        var temp = GameFactory.CreateGameObject("Game/GrenadeExplosive2", currentTarget.position, Quaternion.identity);
+        var grenade = GameFactory.CreateGameObject("Game/GrenadeExplosive2", currentTarget.position, Quaternion.identity);
         // The grenade takes the side of the turret that fired it.
-        temp.GetComponent<Grenade>().IsEnemy = this.IsEnemy();
-        temp.GetComponent<Grenade>().ExplodeL();
+        grenade.GetComponent<Grenade>().IsEnemy = this.IsEnemy();
+        grenade.GetComponent<Grenade>().ExplodeL();
         if(_rotateTransformLocal != null)
             _rotateTransformLocal.enabled = true;
     }
@@ -378,12 +378,12 @@ public class TurretCharacter : BaseCharacter
     {
         // The list is replaced by the same-side GameModel list. Null entries are skipped, and so
         // is this turret itself.
-        var tempList = new List<GameObject>();
+        var allies = new List<GameObject>();
         if (!IsEnemy())
-            tempList = GameModel.AllyAllUnits;
-        else tempList = GameModel.EnemyAllUnits;
+            allies = GameModel.AllyAllUnits;
+        else allies = GameModel.EnemyAllUnits;
         
-        foreach (var unit in tempList)
+        foreach (var unit in allies)
         {
             if (unit == null) continue;
             if (unit != this.gameObject)
@@ -400,12 +400,12 @@ public class TurretCharacter : BaseCharacter
     
     public bool EnemiesInFront()
     {
-        var tempList = new List<GameObject>();
+        var opponents = new List<GameObject>();
         if (IsEnemy())
-            tempList = GameModel.AllyAllUnits;
-        else tempList = GameModel.EnemyAllUnits;
+            opponents = GameModel.AllyAllUnits;
+        else opponents = GameModel.EnemyAllUnits;
         
-        foreach (var unit in tempList)
+        foreach (var unit in opponents)
         {
             if (unit == null) continue;
            
@@ -425,14 +425,14 @@ public class TurretCharacter : BaseCharacter
 
     private void OnTriggerEnter(Collider other)
     {
-        var temp = other.GetComponent<BaseCharacter>();
-        if(temp != null)
+        var character = other.GetComponent<BaseCharacter>();
+        if(character != null)
         {
             // Only non-enemy turrets crush on contact, taking 100 lives from an enemy character
             // they touch.
-            if(temp.IsEnemy() && !this.IsEnemy())
+            if(character.IsEnemy() && !this.IsEnemy())
             {
-                temp.lives -= 100f;
+                character.lives -= 100f;
             }
         }
     }
