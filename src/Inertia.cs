@@ -194,7 +194,6 @@ public class Inertia : MonoBehaviour {
                 theTouch = Input.GetTouch(0);
                 speed = new Vector3(theTouch.deltaPosition.x, theTouch.deltaPosition.y, 0f);
 
-
                 // Within 100 units of either x bound, the smoothing restarts from zero so no
                 // built-up inertia carries past the edge.
                 if (transform.position.x < _minXPos.position.x + boundary) {
